@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty internal class with no members.
+/// </summary>
+internal class unitywebrequest
+{
+}
