@@ -47,8 +47,8 @@ public class InRoomChat : MonoBehaviourPun
 
     public void SendContent()
     {
-        // Sending is blocked while IsVisible is true or outside a room.
-        if (IsVisible == true || PhotonNetwork.InRoom == false)
+        // Sending is blocked while the chat is hidden or outside a room.
+        if (IsVisible == false || PhotonNetwork.InRoom == false)
         {
         }
         else

@@ -163,7 +163,7 @@ public class UI_AttributePanel : MonoBehaviour
                             break;
                         case 1:
                             Drawing.instance.gridAttributes[layer][x + y].datas[i] = _game.GetComponent<Toggle>().isOn ? 0 : 1;
-                            _gridData.datas[i] = _game.GetComponent<Toggle>().isOn ? 1 : 0;
+                            _gridData.datas[i] = _game.GetComponent<Toggle>().isOn ? 0 : 1;
                             break;
                         case 2:
                             // Rotation is stored as the object's current z angle, truncated to

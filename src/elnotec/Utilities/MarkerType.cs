@@ -1,0 +1,5 @@
+namespace elnotec.Utilities
+{
+    /// <summary>The kinds of marker a MarkerNameType names.</summary>
+    public enum MarkerType { None, Custom, Default, Player, NPC }
+}
