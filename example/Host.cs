@@ -125,6 +125,7 @@ public static class Host
                 break;
             }
             case "call": CallMethod(Need(a[1]), a[2], a.Length > 3 ? Rest(line, 3) : null); Frames(1); break;
+            case "put": Need(a[1]).transform.position = new Vector3(F(a[2]), F(a[3]), Need(a[1]).transform.position.z); Frames(1); break;
             case "touch": Physics2D.Contact(Need(a[1]), Need(a[2]), "enter"); Frames(1); break;
             case "stay": Physics2D.Contact(Need(a[1]), Need(a[2]), "stay"); Frames(1); break;
             case "leave": Physics2D.Contact(Need(a[1]), Need(a[2]), "exit"); Frames(1); break;
@@ -164,7 +165,11 @@ public static class Host
                 var ps = m.GetParameters();
                 if (m.Name != method || ps.Length != (arg == null ? 0 : 1) && !(arg == null && ps.Length == 1 && ps[0].IsOptional)) continue;
                 var args = ps.Length == 0 ? new object[0] : new[] { arg == null ? ps[0].DefaultValue : Convert(arg, ps[0].ParameterType) };
-                try { m.Invoke(c, args); }
+                try
+                {
+                    var result = m.Invoke(c, args);
+                    if (m.ReturnType != typeof(void)) Engine.Output(method + " returned " + (result ?? "null"));
+                }
                 catch (TargetInvocationException e) { Engine.Report(e.InnerException); }
                 return;
             }
@@ -229,6 +234,12 @@ public static class Host
         return sb.ToString();
     }
 
+    static IEnumerable<string> Items(System.Collections.IList list)
+    {
+        foreach (var item in list)
+            yield return item is UnityEngine.Object o ? (o ? o.name : "null") : System.Convert.ToString(item, Inv);
+    }
+
     static void Value(System.Text.StringBuilder sb, string name, Func<object> get)
     {
         object v;
@@ -240,6 +251,7 @@ public static class Host
             float f => f.ToString("0.###", Inv),
             UnityEngine.Object o => o ? o.name : null,
             bool or int or Enum or Vector2 or Vector3 or Color => System.Convert.ToString(v, Inv),
+            System.Collections.IList list when list.Count <= 20 => "[" + string.Join(", ", Items(list)) + "]",
             _ => null,
         };
         if (s != null) sb.Append(' ').Append(name).Append('=').Append(s);

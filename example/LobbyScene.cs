@@ -14,7 +14,7 @@ public static class LobbyScene
     {
         // The word filter keeps itself across scene loads, so it is a root of its own.
         var filter = new GameObject("FilterHelp").AddComponent<FilterHelp>();
-        filter.minganci = new TextAsset(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "minganci.txt")));
+        filter.minganci = new TextAsset(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "minganci.txt"))) { name = "minganci" };
 
         var canvas = Ui("Canvas", null);
         filter.lobby = Ui("LobbyMainPanel", canvas).AddComponent<LobbyMainPanel>();

@@ -120,7 +120,7 @@ public static class PaintScene
         var g = Art(name, null);
         g.layer = TileLayer;
         g.AddComponent<PolygonCollider2D>().points = new[] { new Vector2(-0.32f, -0.32f), new Vector2(-0.32f, 0.32f), new Vector2(0.32f, 0.32f), new Vector2(0.32f, -0.32f) };
-        g.AddComponent<GridData_Obj>().phyMask = 1 << TileLayer;
+        g.AddComponent<GridData_Obj>();
         if (name.StartsWith("100"))
         {
             var sw = g.AddComponent<SpriteSwitch>();

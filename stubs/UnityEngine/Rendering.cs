@@ -22,6 +22,8 @@ namespace UnityEngine
         public int positionCount { get => positions.Length; set => Array.Resize(ref positions, value); }
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
         public Vector3 GetPosition(int index) => positions[index];
+        /// <summary>The positions, for the host's show.</summary>
+        public Vector3[] shownPositions => (Vector3[])positions.Clone();
     }
 
     public class TextMesh : Component
@@ -104,6 +106,8 @@ namespace UnityEngine
 
         public AnimationState this[string name] => states.Find(s => s.name == name);
         public bool isPlaying => states.Exists(s => s.enabled);
+        /// <summary>The playing state and its time, for the host's show.</summary>
+        public string playing => states.Find(s => s.enabled) is AnimationState p ? p.name + " at " + p.time.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) : "";
 
         /// <summary>Plays the default clip's state.</summary>
         public bool Play() => clip != null && Play(states.Find(s => s.clip == clip)?.name);
