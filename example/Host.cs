@@ -51,7 +51,7 @@ public static class Host
 
     static bool OnUi(float x, float y) => UiRects.Exists(r => x >= r.x && x <= r.x + r.width && y >= r.y && y <= r.y + r.height);
 
-    /// <summary>An object by name (active ones first), or a path "Root/Child/Child".</summary>
+    /// <summary>An object by name (active ones first), or a path "Root/Child/Child" where "#N" is the Nth child.</summary>
     public static GameObject Find(string name)
     {
         var parts = name.Split('/');
@@ -59,7 +59,9 @@ public static class Host
         foreach (var g in Engine.Objects)
             if (g.name == parts[0] && (found == null || (!found.activeInHierarchy && g.activeInHierarchy))) found = g;
         if (found == null || parts.Length == 1) return found;
-        var t = found.transform.Find(string.Join("/", parts, 1, parts.Length - 1));
+        var t = found.transform;
+        for (int i = 1; i < parts.Length && t != null; i++)
+            t = parts[i].StartsWith("#") ? (int.TryParse(parts[i].Substring(1), out var n) && n < t.childCount ? t.GetChild(n) : null) : t.Find(parts[i]);
         return t == null ? null : t.gameObject;
     }
 
@@ -112,15 +114,15 @@ public static class Host
                 var field = Need(a[1]).GetComponent<InputField>() ?? throw new ArgumentException(a[1] + " has no InputField");
                 if (!field.isActiveAndEnabled || !field.interactable) throw new ArgumentException(a[1] + " does not take input now");
                 var text = Rest(line, 2);
-                field.text = text;
-                field.onEndEdit.Invoke(text);
+                Script(() => { field.text = text; field.onEndEdit.Invoke(text); });
                 Frames(1);
                 break;
             }
             case "choose":
             {
                 var drop = Need(a[1]).GetComponent<Dropdown>() ?? throw new ArgumentException(a[1] + " has no Dropdown");
-                drop.value = int.Parse(a[2]);
+                var n = int.Parse(a[2]);
+                Script(() => drop.value = n);
                 Frames(1);
                 break;
             }
@@ -143,17 +145,26 @@ public static class Host
     {
         if (!g.activeInHierarchy) throw new ArgumentException(g.name + " is not shown");
         var selectable = g.GetComponent<Selectable>() ?? throw new ArgumentException(g.name + " is not a button or toggle");
+        // The press lands on the UI: the pointer goes into the scene's UI area first.
+        if (UiRects.Count > 0) Input.Move(UiRects[0].x + UiRects[0].width / 2, UiRects[0].y + UiRects[0].height / 2);
         EventSystem.PointerOnUI = true;
         Input.Press(Input.mousePosition.x, Input.mousePosition.y);
         Frames(1);
         Input.Release(Input.mousePosition.x, Input.mousePosition.y);
         if (selectable.interactable && selectable.isActiveAndEnabled)
         {
-            if (selectable is Button b) b.onClick.Invoke();
-            else if (selectable is Toggle t) t.isOn = !t.isOn;
+            if (selectable is Button b) Script(b.onClick.Invoke);
+            else if (selectable is Toggle t) Script(() => t.isOn = !t.isOn);
         }
         Frames(1);
         EventSystem.PointerOnUI = false;
+    }
+
+    /// <summary>Runs the scripts' listeners: what they throw is reported, as Unity logs it, and the run goes on.</summary>
+    static void Script(Action action)
+    {
+        try { action(); }
+        catch (Exception e) { Engine.Report(e); }
     }
 
     /// <summary>A public method of a script on the object, as a scene's button wiring calls it.</summary>
@@ -219,6 +230,12 @@ public static class Host
         var t = g.transform;
         var sb = new System.Text.StringBuilder();
         sb.AppendFormat(Inv, "{0}: active={1} pos={2} rot={3:0.##} scale={4}", g.name, g.activeInHierarchy, t.position, t.eulerAngles.z, t.localScale);
+        if (t.childCount > 0)
+        {
+            var names = new List<string>();
+            foreach (Transform ch in t) names.Add(ch.name);
+            sb.Append(" children=[").Append(string.Join(", ", names)).Append(']');
+        }
         foreach (var c in g.GetComponents<Component>())
         {
             if (c is Transform) continue;
