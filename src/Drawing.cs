@@ -440,7 +440,10 @@ public class Drawing : MonoBehaviour
     public void _Copy()
     {
         if (lastViewClickObj == null) return;
-        if (panel.IsCountMax(lastViewClickObj.name.Substring(0, 3))) return;
+        string kind = lastViewClickObj.name.Substring(0, 3);
+        if (panel.IsCountMax(kind)) return;
+        // IsCountMax has counted the copy; _CreategGrid below counts it again, so this one is undone.
+        if (panel.countDictionary.ContainsKey(kind)) panel.countDictionary[kind]--;
         if (lastViewX + 1 > -1 && lastViewY > -1 && lastViewX + 1 < 400 && lastViewY < 400)
         {
             panel.PanelShow("-1", "", "");

@@ -14,9 +14,6 @@ public class PaintTests : SceneTest
     static string[] Drag(params (int x, int y)[] cells) =>
         cells.Select((c, i) => (i == 0 ? "press " : "move ") + At(c.x, c.y))
             .Append("release " + At(cells[^1].x, cells[^1].y)).ToArray();
-    /// <summary>The pointer goes over the attribute panel before its widgets are clicked: the host's
-    /// click presses where the pointer is, and in View mode that release also selects the cell under it.</summary>
-    const string OverPanel = "move 1700 600";
 
     static Drawing D => Drawing.instance;
     static GameObject Tile(int layer, int x, int y) => D.levels[layer][x, y];
@@ -140,7 +137,7 @@ public class PaintTests : SceneTest
         Select(7, 7);
         var tile = Tile(1, 7, 7).transform;
         float angle = tile.eulerAngles.z;
-        Run(OverPanel, "click Row3/Toggle", "type Row0/Field 7", "choose Row4/Dropdown 3", "click Row2/Rotate");
+        Run("click Row3/Toggle", "type Row0/Field 7", "choose Row4/Dropdown 3", "click Row2/Rotate");
         Assert.Equal((angle + 270) % 360, tile.eulerAngles.z, 2);
         Run("type Row1/Scale 0");
         Assert.Equal(Vector3.one, tile.localScale);
@@ -178,7 +175,7 @@ public class PaintTests : SceneTest
         Open();
         Paint(1, "02", (7, 7));
         Select(7, 7);
-        Run("type Row0/Field 5", OverPanel, "click Copy");
+        Run("type Row0/Field 5", "click Copy");
         Assert.Equal("107Mush", Tile(1, 8, 7).name);
         Assert.Equal(5, Cell(1, 8, 7)[0]);
         Assert.Equal(Tile(1, 8, 7).transform.position, Obj("Selected").transform.position);
@@ -195,7 +192,7 @@ public class PaintTests : SceneTest
         Paint(0, "00", (3, 4));
         Paint(1, "02", (7, 7), (8, 7));
         Select(7, 7);
-        Run("type Row0/Field 8", "type Row1/Scale 2", OverPanel, "click Row2/Rotate", "click Save");
+        Run("type Row0/Field 8", "type Row1/Scale 2", "click Row2/Rotate", "click Save");
         var saved = Cell(1, 7, 7).ToArray();
         Open();
         Assert.Equal("000Pool", Tile(0, 3, 4).name);
@@ -303,6 +300,17 @@ public class PaintTests : SceneTest
     }
 
     [Fact]
+    public void CopyCountsOnceTowardsTheCap()
+    {
+        Open();
+        Paint(0, "05", (3, 7));
+        Select(3, 7);
+        Run("click Copy", "click Copy", "click Copy", "click Copy", "click Copy");
+        Assert.Equal(5, Count("010Resp"));
+        Assert.Null(Tile(0, 8, 7));
+    }
+
+    [Fact]
     public void SavedFormatAndSevenCharacterNames()
     {
         Open();
@@ -334,7 +342,7 @@ public class PaintTests : SceneTest
         Assert.Equal(9, Cell(1, 7, 7)[2]);
         Assert.False(Shown("Attributes"));
         Run(Tap(7, 7));
-        Run("type Row2/Field 4", OverPanel, "click Create");
+        Run("type Row2/Field 4", "click Create");
         Assert.False(Shown("Attributes"));
         Assert.False(Shown("Selected"));
         Assert.Equal(9, Cell(1, 7, 7)[2]);
