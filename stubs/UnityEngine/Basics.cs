@@ -23,7 +23,6 @@ namespace UnityEngine
     {
         static string Text(object m) => m is float f ? f.ToString(CultureInfo.InvariantCulture) : m?.ToString() ?? "Null";
         public static void Log(object message) => Engine.Output(Text(message));
-        public static void LogWarning(object message) => Engine.Output(Text(message));
         public static void LogError(object message) => Engine.Output(Text(message));
         public static void LogFormat(string format, params object[] args) => Engine.Output(string.Format(format, args));
         public static void LogException(Exception e) => Engine.Report(e);

@@ -231,8 +231,6 @@ namespace UnityEngine
                 if (!mb.destroyed && mb.started && mb.isActiveAndEnabled) Call(mb, "Update");
             RunInvokes();
             RunCoroutines();
-            foreach (var mb in behaviours.ToArray())
-                if (!mb.destroyed && mb.started && mb.isActiveAndEnabled) Call(mb, "LateUpdate");
             try { AfterUpdate?.Invoke(); } catch (Exception e) { Report(e); }
             RunDestroys();
             Input.EndFrame();
@@ -257,8 +255,6 @@ namespace UnityEngine
 
         // ---- invoke ----
         internal static void AddInvoke(MonoBehaviour mb, string name, float t, float rate) => invokes.Add((mb, name, time + t, rate));
-        internal static void CancelInvoke(MonoBehaviour mb, string name) => invokes.RemoveAll(i => i.mb == (object)mb && (name == null || i.name == name));
-        internal static bool IsInvoking(MonoBehaviour mb, string name) => invokes.Exists(i => i.mb == (object)mb && i.name == name);
 
         static void RunInvokes()
         {
@@ -282,10 +278,10 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour mb, Coroutine one)
+        internal static void StopCoroutines(MonoBehaviour mb)
         {
-            foreach (var co in coroutines) if (co.owner == (object)mb && (one == null || co == one)) co.done = true;
-            coroutines.RemoveAll(co => co.owner == (object)mb && (one == null || co == one));
+            foreach (var co in coroutines) if (co.owner == (object)mb) co.done = true;
+            coroutines.RemoveAll(co => co.owner == (object)mb);
         }
 
         static void Step(Coroutine co)
