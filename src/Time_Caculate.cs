@@ -35,7 +35,7 @@ public class Time_Caculate : MonoBehaviour
             {
 
                 second++;
-                timer = 0f;
+                timer -= 1f;
             }
             if (second >= 60)
             {

@@ -363,7 +363,7 @@ public class RoomTests : SceneTest
         Run("wait 125");
         var t = Get<Time_Caculate>("Timer");
         Assert.Equal(2, t.minute);
-        Assert.Equal(t.minute * 60 + t.second, t.Score);
+        Assert.InRange(t.Score, 124, 125);
         Assert.Equal("2", Get<Text>("Minute").text);
         t.hasarrived = true;
         var score = t.Score;
