@@ -66,7 +66,6 @@ public static class LobbyScene
         nm.Notice2 = Ui("Notice2", canvas, false);
         nm.Notice3 = Ui("Notice3", canvas, false);
         nm.Internetwarning = Ui("Internetwarning", canvas, false);
-        nm.loading = Ui("loading", canvas, false);
         nm.minganci = Ui("Minganci", Ui("MinganciPopup", canvas, false)).AddComponent<Text>();
         nm.BlackList = Ui("BlackList", canvas, false);
         nm.gonggao = Ui("gonggao", canvas);

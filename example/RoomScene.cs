@@ -110,7 +110,6 @@ public static class RoomScene
         var timer = Ui("Timer", canvas).AddComponent<Time_Caculate>();
         Text T(string n) => Ui(n, timer.gameObject).AddComponent<Text>();
         (timer.Hour, timer.Minute, timer.Second) = (T("Hour"), T("Minute"), T("Second"));
-        (timer.BestHour, timer.BestMinute, timer.BestSecond) = (T("BestHour"), T("BestMinute"), T("BestSecond"));
 
         // The tiled sprite: a 64x64 source whose pixels all differ.
         var tex = new Texture2D(64, 64);

@@ -5,10 +5,16 @@ using UnityEngine.UI;
 using Hashtable = ExitGames.Client.Photon.Hashtable;
 
 /// <summary>What a character's hook holds: nothing, or another character.</summary>
-public enum Gouzi_Status { None, Gouzi_GouzhuJuese }
+public enum Gouzi_Status
+{
+    None, Gouzi_GouzhuJuese
+}
 
 /// <summary>A character's state: normal, or electric (it shocks others).</summary>
-public enum Player_Status { None, Elec }
+public enum Player_Status
+{
+    None, Elec
+}
 
 /// <summary>
 /// The character's body (tag Player). At Start it joins UIManager.AllPlayers and takes its user id
@@ -25,7 +31,8 @@ public class PlayerController : MonoBehaviourPun
     public bool characterarrived;
     public TextMesh NickName;
     /// <summary>The current scale, and the scale the size limits are counted from.</summary>
-    public float originalx, changesizeoriginalx;
+    public float originalx;
+    public float changesizeoriginalx;
     public Image ice_Image;
     public Gouzi_Status Mygouzi_Status;
     public SpringJoint2D my_springjoint2d;

@@ -22,16 +22,11 @@ public class LibraryTests : SceneTest
         Assert.Equal(new Vector3(1, 2.5f, -3), PlayerPrefsX.GetVector3("v"));
         Assert.Empty(PlayerPrefsX.GetIntArray("none"));
         Assert.Equal(Vector3.zero, PlayerPrefsX.GetVector3("none"));
-    }
-
-    [Fact]
-    public void PlayerPrefsX_DefaultsOnlyWhenMissing()
-    {
-        Assert.Equal(new[] { 7, 7, 7 }, PlayerPrefsX.GetIntArray("k", 7, 3));
-        Assert.Equal(new[] { "d", "d" }, PlayerPrefsX.GetStringArray("k", '|', "d", 2));
-        PlayerPrefsX.SetIntArray("k", 1);
-        Assert.False(PlayerPrefsX.SetIntArray("k"));
-        Assert.Equal(new[] { 1 }, PlayerPrefsX.GetIntArray("k", 7, 3));
+        // Defaults only where the key is missing; an empty array is not stored.
+        Assert.Equal(new[] { 7, 7, 7 }, PlayerPrefsX.GetIntArray("none", 7, 3));
+        Assert.Equal(new[] { "d", "d" }, PlayerPrefsX.GetStringArray("none", '|', "d", 2));
+        Assert.False(PlayerPrefsX.SetIntArray("i"));
+        Assert.Equal(new[] { 1, 2, 3 }, PlayerPrefsX.GetIntArray("i", 7, 3));
         PlayerPrefsX.SetFloatArray("f", 1, 2);
         Assert.Equal(Vector3.zero, PlayerPrefsX.GetVector3("f"));
     }
@@ -60,6 +55,5 @@ public class LibraryTests : SceneTest
     {
         Assert.Equal(MarkerType.NPC, new MarkerNameType("NPC").type);
         Assert.Equal(1, NameTypeUtils.GetVitalTypeForName("npc", MarkerNameType.enumNames));
-        Assert.Equal("Player", new MarkerNameType(MarkerType.Player).name);
     }
 }

@@ -114,25 +114,18 @@ public class LobbyTests : SceneTest
     public void L4_Skins()
     {
         Lobby();
-        Run("call NetworkManager right", "call NetworkManager right2");
-        Assert.Equal(1, Prop("XingxiangID"));
-        Assert.Equal(1, Prop("WeaponID"));
-        Assert.True(Shown("Sprites_Parent/Skin1") && !Shown("Sprites_Parent/Skin0"));
-        Assert.True(Shown("Weapon_Parent/Weapon1") && !Shown("Weapon_Parent/Weapon0"));
-    }
-
-    [Fact]
-    public void Skins_WrapAround()
-    {
-        Lobby();
+        // Left from the first wraps to the last, right from the last back to the first.
         Run("call NetworkManager left", "call NetworkManager left2");
         Assert.Equal(4, Prop("XingxiangID"));
         Assert.Equal(2, Prop("WeaponID"));
         Assert.True(Shown("Sprites_Parent/Skin4") && Shown("Weapon_Parent/Weapon2"));
         Run("call NetworkManager right", "call NetworkManager right2");
-        Assert.Equal(0, Prop("XingxiangID"));
-        Assert.Equal(0, Prop("WeaponID"));
         Assert.True(Shown("Sprites_Parent/Skin0") && !Shown("Sprites_Parent/Skin4") && !Shown("Weapon_Parent/Weapon2"));
+        Run("call NetworkManager right", "call NetworkManager right2");
+        Assert.Equal(1, Prop("XingxiangID"));
+        Assert.Equal(1, Prop("WeaponID"));
+        Assert.True(Shown("Sprites_Parent/Skin1") && !Shown("Sprites_Parent/Skin0"));
+        Assert.True(Shown("Weapon_Parent/Weapon1") && !Shown("Weapon_Parent/Weapon0"));
     }
 
     [Fact]

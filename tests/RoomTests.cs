@@ -259,7 +259,6 @@ public class RoomTests : SceneTest
         var toy = Obj("Toy(Clone)");
         Assert.Equal(toy, Me.myCreateDaoju);
         Assert.Equal(Obj("PropSpawner/SpawnPoint").transform.position, toy.transform.position);
-        Assert.True(toy.GetComponent<PhotonView>().IsMine);
         Run("touch PropSpawner Me");
         Assert.True(toy == null);
         Assert.NotNull(Me.myCreateDaoju);

@@ -33,7 +33,6 @@ namespace Photon.Pun
         }
 
         public bool IsWriting { get; }
-        public bool IsReading => !IsWriting;
         public void SendNext(object obj) => data.Add(obj);
         /// <summary>The next received value; null once the data runs out.</summary>
         public object ReceiveNext() => read < data.Count ? data[read++] : null;
@@ -56,10 +55,9 @@ namespace Photon.Pun
         /// <summary>Owned by the local player, or a scene/room view while the local player is master.</summary>
         public bool IsMine => Owner == null ? PhotonNetwork.IsMasterClient : Owner.IsLocal;
 
-        /// <summary>Calls the [PunRPC] method on this object's scripts now; AllBuffered is also kept in the room.</summary>
+        /// <summary>Calls the [PunRPC] method on this object's scripts now.</summary>
         public void RPC(string methodName, RpcTarget target, params object[] parameters)
         {
-            if (target == RpcTarget.AllBuffered) PhotonNetwork.CurrentRoom?.buffered.Add((this, methodName, parameters));
             Receive(PhotonNetwork.LocalPlayer, methodName, parameters ?? new object[0]);
         }
 

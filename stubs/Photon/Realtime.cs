@@ -28,7 +28,7 @@ namespace Photon.Realtime
 {
     using ExitGames.Client.Photon;
 
-    public enum DisconnectCause { None, DisconnectByClientLogic, ServerTimeout, DisconnectByServerLogic }
+    public enum DisconnectCause { DisconnectByClientLogic, ServerTimeout }
 
     public class AuthenticationValues
     {
@@ -59,8 +59,6 @@ namespace Photon.Realtime
     public class Room
     {
         internal Player master;
-        /// <summary>AllBuffered RPCs sent in this room, in order.</summary>
-        internal readonly List<(PhotonView view, string method, object[] args)> buffered = new List<(PhotonView, string, object[])>();
 
         internal Room(string name) { Name = name; }
 

@@ -14,7 +14,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime => Engine.DeltaTime;
-        public static float fixedDeltaTime => 0.02f;
         public static float time => Engine.time;
         public static int frameCount => Engine.FrameCount;
     }
@@ -25,7 +24,6 @@ namespace UnityEngine
         public static void Log(object message) => Engine.Output(Text(message));
         public static void LogError(object message) => Engine.Output(Text(message));
         public static void LogFormat(string format, params object[] args) => Engine.Output(string.Format(format, args));
-        public static void LogException(Exception e) => Engine.Report(e);
     }
 
     public class YieldInstruction { }
@@ -53,8 +51,6 @@ namespace UnityEngine
     public static class Screen
     {
         public const int Width = 1920, Height = 1080;
-        public static int width => Width;
-        public static int height => Height;
         public static int sleepTimeout { get; set; } = UnityEngine.SleepTimeout.SystemSetting;
     }
 
@@ -80,7 +76,6 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5;
 
         /// <summary>The first enabled camera tagged MainCamera.</summary>

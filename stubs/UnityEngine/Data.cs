@@ -32,14 +32,13 @@ namespace UnityEngine
                         var p = line.Split('\t');
                         if (p.Length != 3) continue;
                         string key = Unescape(p[1]), v = Unescape(p[2]);
-                        values[key] = p[0] == "i" ? int.Parse(v, CultureInfo.InvariantCulture)
-                            : p[0] == "f" ? float.Parse(v, CultureInfo.InvariantCulture) : (object)v;
+                        values[key] = p[0] == "i" ? int.Parse(v, CultureInfo.InvariantCulture) : (object)v;
                     }
                 return values;
             }
         }
 
-        // One line a key: type (i, f or s), key and value split by tabs, with \ \t \n \r escaped.
+        // One line a key: type (i or s), key and value split by tabs, with \ \t \n \r escaped.
         static string Escape(string s) => s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r");
         static string Unescape(string s)
         {
@@ -58,8 +57,8 @@ namespace UnityEngine
             var b = new StringBuilder();
             foreach (var kv in Values)
             {
-                string type = kv.Value is int ? "i" : kv.Value is float ? "f" : "s";
-                string v = kv.Value is float f ? f.ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
+                string type = kv.Value is int ? "i" : "s";
+                string v = Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
                 b.Append(type).Append('\t').Append(Escape(kv.Key)).Append('\t').Append(Escape(v)).Append('\n');
             }
             File.WriteAllText(FilePath, b.ToString());
@@ -74,16 +73,10 @@ namespace UnityEngine
         static T Get<T>(string key, T defaultValue) => Values.TryGetValue(key, out var v) && v is T t ? t : defaultValue;
 
         public static void SetInt(string key, int value) => Set(key, value);
-        public static void SetFloat(string key, float value) => Set(key, value);
         public static void SetString(string key, string value) => Set(key, value ?? "");
         public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
-        public static float GetFloat(string key, float defaultValue = 0f) => Get(key, defaultValue);
         public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
         public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key)
-        {
-            if (Values.Remove(key)) Save();
-        }
         public static void DeleteAll()
         {
             Values.Clear();

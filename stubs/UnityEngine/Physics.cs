@@ -135,7 +135,7 @@ namespace UnityEngine
             var end = origin + Unit(direction) * distance;
             var hits = new List<RaycastHit2D>();
             foreach (var c in Colliders(layerMask))
-                if (c.Near(origin, end, radius)) hits.Add(new RaycastHit2D { collider = c, point = origin });
+                if (c.Near(origin, end, radius)) hits.Add(new RaycastHit2D { collider = c });
             return hits.ToArray();
         }
 
@@ -209,7 +209,7 @@ namespace UnityEngine
     [Flags]
     public enum RigidbodyConstraints2D
     {
-        None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7
+        FreezePosition = 3
     }
 
     /// <summary>Holds its values; nothing moves it. position is the object's.</summary>

@@ -19,7 +19,6 @@ namespace UnityEngine
     public class LineRenderer : Renderer
     {
         Vector3[] positions = new Vector3[2];
-        public int positionCount { get => positions.Length; set => Array.Resize(ref positions, value); }
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
         public Vector3 GetPosition(int index) => positions[index];
         /// <summary>The positions, for the host's show.</summary>
@@ -77,13 +76,12 @@ namespace UnityEngine
         public string name;
         public AnimationClip clip;
         public float time;
-        public float speed = 1;
         /// <summary>True while it plays.</summary>
         public bool enabled;
         public float length => clip == null ? 0 : clip.length;
     }
 
-    /// <summary>The legacy Animation: each frame the playing state's time moves on by deltaTime*speed;
+    /// <summary>The legacy Animation: each frame the playing state's time moves on by deltaTime;
     /// once it reaches its length the state stops and rewinds, as a clip that plays once does.</summary>
     public class Animation : Behaviour
     {
@@ -135,7 +133,7 @@ namespace UnityEngine
             foreach (var s in states)
             {
                 if (!s.enabled) continue;
-                s.time += Time.deltaTime * s.speed;
+                s.time += Time.deltaTime;
                 if (s.time < s.length - 1e-5f) continue;
                 if (s.clip.wrapMode == WrapMode.Loop && s.length > 0) s.time %= s.length;
                 else { s.enabled = false; s.time = 0; }

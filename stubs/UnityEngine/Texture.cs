@@ -7,7 +7,6 @@ namespace UnityEngine
 {
     public enum TextureFormat
     {
-        RGBA32 = 4,
         ARGB32 = 5,
     }
 
@@ -39,7 +38,6 @@ namespace UnityEngine
             return pixels[y * width + x];
         }
 
-        public Color[] GetPixels() => (Color[])pixels.Clone();
         public void SetPixels(Color[] colors) => Array.Copy(colors, pixels, pixels.Length);
         /// <summary>Uploads to the GPU in Unity: nothing to do here.</summary>
         public void Apply() { }
@@ -68,9 +66,8 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
         Sprite() { }
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture };
     }
 }
