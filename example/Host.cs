@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using Photon.Pun;
 using UnityEngine;
@@ -209,7 +210,7 @@ public static class Host
                 PhotonServer.Rpc(Remote(a[2]), chat ?? throw new ArgumentException("no chat in this scene"), "Chat", Rest(line, 3));
                 break;
             }
-            case "own": PhotonServer.Own(Need(a[2]).GetComponent<PhotonView>(), Remote(a[3])); break;
+            case "own": PhotonServer.Own(Need(a[2]).GetComponent<PhotonView>(), a[3] == "me" ? PhotonNetwork.LocalPlayer : Remote(a[3])); break;
             case "send":
             {
                 var data = new object[a.Length - 3];
@@ -217,12 +218,29 @@ public static class Host
                 PhotonServer.Serialize(Need(a[2]).GetComponent<PhotonView>(), data);
                 break;
             }
+            case "leave": PhotonServer.Leave(Remote(a[2])); break;
             case "drop": PhotonServer.Drop(); break;
-            default: throw new ArgumentException("net join|master|say|own|send|drop");
+            case "show": Engine.Output(NetState()); break;
+            default: throw new ArgumentException("net join|leave|master|say|own|send|drop|show");
         }
     }
 
     static Photon.Realtime.Player Remote(string nick) => PhotonServer.Find(nick) ?? throw new ArgumentException("no player " + nick);
+
+    /// <summary>The connection, the local player and, in a room, the room and its players.</summary>
+    static string NetState()
+    {
+        static string Props(ExitGames.Client.Photon.Hashtable h) => "{" + string.Join(", ", h.Select(kv => kv.Key + "=" + System.Convert.ToString(kv.Value, Inv))) + "}";
+        var me = PhotonNetwork.LocalPlayer;
+        var sb = new System.Text.StringBuilder();
+        sb.Append("connected=").Append(PhotonNetwork.IsConnected).Append(" me=\"").Append(me.NickName).Append("\" props=").Append(Props(me.CustomProperties));
+        var room = PhotonNetwork.CurrentRoom;
+        if (room == null) return sb.Append(" room=none").ToString();
+        sb.Append("\nroom=\"").Append(room.Name).Append("\" props=").Append(Props(room.CustomProperties));
+        foreach (var p in room.Players.Values)
+            sb.Append("\n  ").Append(p.NickName).Append(p.IsMasterClient ? " (master)" : "").Append(" props=").Append(Props(p.CustomProperties));
+        return sb.ToString();
+    }
 
     /// <summary>The object's state and the simple public values of each of its components.</summary>
     public static string Show(GameObject g)
@@ -254,7 +272,12 @@ public static class Host
     static IEnumerable<string> Items(System.Collections.IList list)
     {
         foreach (var item in list)
-            yield return item is UnityEngine.Object o ? (o ? o.name : "null") : System.Convert.ToString(item, Inv);
+            yield return item switch
+            {
+                UnityEngine.Object o => o ? o.name : "null",
+                Photon.Pun.Demo.Cockpit.FriendListView.FriendDetail f => f.NickName + "/" + f.UserId,
+                _ => System.Convert.ToString(item, Inv),
+            };
     }
 
     static void Value(System.Text.StringBuilder sb, string name, Func<object> get)
@@ -266,6 +289,8 @@ public static class Host
             null => null,
             string str => "\"" + str + "\"",
             float f => f.ToString("0.###", Inv),
+            Texture tex when tex => (tex.name + " " + tex.width + "x" + tex.height).Trim(),
+            Sprite sp when sp && sp.texture => (sp.name + " " + sp.texture.width + "x" + sp.texture.height).Trim(),
             UnityEngine.Object o => o ? o.name : null,
             bool or int or Enum or Vector2 or Vector3 or Color => System.Convert.ToString(v, Inv),
             System.Collections.IList list when list.Count <= 20 => "[" + string.Join(", ", Items(list)) + "]",

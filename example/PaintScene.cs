@@ -7,7 +7,8 @@ using UnityEngine.UI;
 
 public static class PaintScene
 {
-    /// <summary>The physics layer of the tiles, the one in SpriteSwitch's phyMask.</summary>
+    /// <summary>The physics layer of category 0's tiles; category i's is TileLayer + i, and a
+    /// SpriteSwitch's phyMask holds its own category's only.</summary>
     const int TileLayer = 8;
 
     /// <summary>The pieces of each category (layer): 7-character names starting with their kind.</summary>
@@ -52,7 +53,7 @@ public static class PaintScene
                 typeButton = MakeButton("Layer" + i, bar),
                 parentObj = list,
                 content = Ui("Content" + i, list.transform).transform,
-                objList = Array.ConvertAll(Pieces[i], TilePrefab),
+                objList = Array.ConvertAll(Pieces[i], name => TilePrefab(name, TileLayer + i)),
             };
         }
 
@@ -113,18 +114,18 @@ public static class PaintScene
         return b.GetComponent<Button>();
     }
 
-    /// <summary>A tile prefab: sprite, grid data and a cell-sized collider on the tile layer; the
+    /// <summary>A tile prefab: sprite, grid data and a cell-sized collider on its category's layer; the
     /// terrain (kind 100) also joins its sprites with its neighbours' (two decoration children).</summary>
-    static GameObject TilePrefab(string name)
+    static GameObject TilePrefab(string name, int layer)
     {
         var g = Art(name, null);
-        g.layer = TileLayer;
+        g.layer = layer;
         g.AddComponent<PolygonCollider2D>().points = new[] { new Vector2(-0.32f, -0.32f), new Vector2(-0.32f, 0.32f), new Vector2(0.32f, 0.32f), new Vector2(0.32f, -0.32f) };
         g.AddComponent<GridData_Obj>();
         if (name.StartsWith("100"))
         {
             var sw = g.AddComponent<SpriteSwitch>();
-            sw.phyMask = 1 << TileLayer;
+            sw.phyMask = 1 << layer;
             sw.sprites = new SpriteSwitch.Sprites[2];
             for (int axis = 0; axis < 2; axis++)
             {

@@ -149,6 +149,8 @@ public static class RoomScene
         Prefab(drop);
         var toy = Solid(new GameObject("Toy"));
         toy.AddComponent<RoomObj>().personalobj = true;
+        // The anchor of the owner's hook that holds the toy.
+        Obj("Archor", toy).AddComponent<archor>().Mycharacter = me;
         Prefab(toy);
     }
 

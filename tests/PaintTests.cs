@@ -245,6 +245,8 @@ public class PaintTests : SceneTest
     public void P11_Joining()
     {
         Open();
+        // A zone tile (category 0) under the middle wall is no neighbour of the walls.
+        Paint(0, "01", (8, 7));
         Paint(1, "00", (7, 7), (8, 7), (9, 7), (9, 8));
         Run("frames 10");
         string Sprite(int x, int y) => Tile(1, x, y).GetComponent<SpriteRenderer>().sprite.name;

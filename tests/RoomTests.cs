@@ -145,9 +145,7 @@ public class RoomTests : SceneTest
         var toy = Obj("Toy(Clone)");
         Run("frames 1");
         Assert.Equal(6, toy.GetComponent<Rigidbody2D>().mass);
-        var anchor = new GameObject("Archor");
-        anchor.AddComponent<archor>().Mycharacter = Me;
-        anchor.transform.SetParent(toy.transform);
+        var anchor = Obj("Toy(Clone)/Archor");
         Me.Mygouzi_Status = Gouzi_Status.Gouzi_GouzhuJuese;
         Run("touch Toy(Clone) ReturnZone");
         Assert.True(toy == null);
@@ -476,11 +474,14 @@ public class RoomTests : SceneTest
         Run("frames 1");
         Assert.Equal("暂无捣乱人员", Title.text);
         Assert.Equal(Color.black, Title.color);
-        // Bob holds it and leaves the room (his character is gone).
+        // Bob, the master, holds it and leaves the room: his character goes, the local player counts.
+        Run("net master Bob");
         PhotonServer.Rpc(bob, view, "UpdateDaoluanzhe", "Bob-id", "Bob");
         PhotonServer.Rpc(bob, Get<PhotonView>("Bob"), "Newdaoluanzhe");
-        Engine.DestroyNow(Obj("BobChar"));
-        Run("frames 600");
+        Run("net leave Bob", "frames 590");
+        Assert.True(Obj("BobChar") == null);
+        Assert.Equal("Bob", Title.text);
+        Run("frames 10");
         Assert.Equal("暂无捣乱人员", Title.text);
     }
 

@@ -1,6 +1,6 @@
 // Stand-in for the Photon server and the other clients (no PUN counterpart): what the host does on
-// their behalf in the one-process room: remote players join, own views, become master, send RPCs
-// and serialized data, or the server drops the connection.
+// their behalf in the one-process room: remote players join or leave, own views, become master, send
+// RPCs and serialized data, or the server drops the connection.
 using System;
 using Photon.Realtime;
 
@@ -24,6 +24,16 @@ namespace Photon.Pun
                 foreach (var p in PhotonNetwork.CurrentRoom.Players.Values)
                     if (p.NickName == nickName) return p;
             return null;
+        }
+
+        /// <summary>A remote player leaves the room: the objects their views own are destroyed, and a
+        /// leaving master hands over to the player who has been in the room longest.</summary>
+        public static void Leave(Player p)
+        {
+            foreach (var g in UnityEngine.Engine.objects.ToArray())
+                foreach (var v in g.GetComponents<PhotonView>())
+                    if (v.Owner == p) UnityEngine.Object.Destroy(v.transform.root.gameObject);
+            PhotonNetwork.CurrentRoom.Remove(p);
         }
 
         public static void SetMaster(Player p) => PhotonNetwork.CurrentRoom?.SetMasterClient(p);
