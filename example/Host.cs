@@ -201,7 +201,7 @@ public static class Host
         switch (a[1])
         {
             case "join": PhotonServer.Join(a[2], a.Length > 3 ? a[3] : a[2] + "-id"); break;
-            case "master": PhotonServer.SetMaster(a[2] == "me" ? PhotonNetwork.LocalPlayer : Remote(a[2])); break;
+            case "master": PhotonServer.SetMaster(RemoteOrMe(a[2])); break;
             case "say":
             {
                 PhotonView chat = null;
@@ -210,7 +210,7 @@ public static class Host
                 PhotonServer.Rpc(Remote(a[2]), chat ?? throw new ArgumentException("no chat in this scene"), "Chat", Rest(line, 3));
                 break;
             }
-            case "own": PhotonServer.Own(Need(a[2]).GetComponent<PhotonView>(), a[3] == "me" ? PhotonNetwork.LocalPlayer : Remote(a[3])); break;
+            case "own": PhotonServer.Own(Need(a[2]).GetComponent<PhotonView>(), RemoteOrMe(a[3])); break;
             case "send":
             {
                 var data = new object[a.Length - 3];
@@ -226,6 +226,7 @@ public static class Host
     }
 
     static Photon.Realtime.Player Remote(string nick) => PhotonServer.Find(nick) ?? throw new ArgumentException("no player " + nick);
+    static Photon.Realtime.Player RemoteOrMe(string nick) => nick == "me" ? PhotonNetwork.LocalPlayer : Remote(nick);
 
     /// <summary>The connection, the local player and, in a room, the room and its players.</summary>
     static string NetState()

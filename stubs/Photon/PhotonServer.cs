@@ -27,7 +27,7 @@ namespace Photon.Pun
         }
 
         /// <summary>A remote player leaves the room: the objects their views own are destroyed, and a
-        /// leaving master hands over to the player who has been in the room longest.</summary>
+        /// leaving master hands over to the lowest actor number left (Room.Remove).</summary>
         public static void Leave(Player p)
         {
             foreach (var g in UnityEngine.Engine.objects.ToArray())
