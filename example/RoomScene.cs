@@ -111,8 +111,8 @@ public static class RoomScene
         Text T(string n) => Ui(n, timer.gameObject).AddComponent<Text>();
         (timer.Hour, timer.Minute, timer.Second) = (T("Hour"), T("Minute"), T("Second"));
 
-        // The tiled sprite: a 64x64 source whose pixels all differ.
-        var tex = new Texture2D(64, 64);
+        // The tiled sprite: a 64x64 source whose pixels all differ, clamped as an imported sprite is.
+        var tex = new Texture2D(64, 64) { wrapMode = TextureWrapMode.Clamp };
         var px = new Color[64 * 64];
         for (int i = 0; i < px.Length; i++) px[i] = new Color(i % 64 / 63f, i / 64 / 63f, 0.5f);
         tex.SetPixels(px);

@@ -23,7 +23,7 @@ public class CreateDaoju : MonoBehaviour
         if (collision.CompareTag("Player")&&collision.GetComponent<PhotonView>().IsMine)
         {
             if (collision.GetComponent<PlayerController>().myCreateDaoju != null)
-                Object.Destroy( collision.GetComponent<PlayerController>().myCreateDaoju);
+                PhotonNetwork.Destroy( collision.GetComponent<PlayerController>().myCreateDaoju);
 
             // The name must match a prefab under a Resources folder, as PhotonNetwork.Instantiate
             // loads by name.

@@ -97,9 +97,9 @@ public class Fire_Control : MonoBehaviourPunCallbacks
 
     void UpdateFire()
     {
-        object Result;
+        object Result = null;
 
-        PhotonNetwork.CurrentRoom.CustomProperties.TryGetValue(gameObject.name, out Result);
+        PhotonNetwork.CurrentRoom?.CustomProperties.TryGetValue(gameObject.name, out Result);
         if (Result != null)//获取的结果不是空
         {
             //当前server的时刻-destroy的时刻，如果小于30s，因为只有当前server的time和客户端当前的time比较，serverNowIs是PUN提供的服务器时间（估计的），而自身的开始时间不是服务器时间，所以这里是用自身时间和自身时间相减

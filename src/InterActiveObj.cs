@@ -84,9 +84,9 @@ public class InterActiveObj : MonoBehaviour
     }
     void UpdateObj()
     {
-        object Result;
+        object Result = null;
 
-        Photon.Pun.PhotonNetwork.CurrentRoom.CustomProperties.TryGetValue(gameObject.name, out Result);
+        Photon.Pun.PhotonNetwork.CurrentRoom?.CustomProperties.TryGetValue(gameObject.name, out Result);
         if (Result != null)//房间存在
         {
             UnityEngine.MonoBehaviour.print(gameObject.name + "获取到了ROOM里的状态");
@@ -113,16 +113,12 @@ public class InterActiveObj : MonoBehaviour
             else
             {
                 UnityEngine.MonoBehaviour.print(gameObject.name + "获取到的结果是动画已经播放完");
-                // If the clip already ended, a clip still playing locally is snapped to its last
-                // frame.
-                if (Ani.isPlaying)
-                {
-                    Ani.Stop();
+                // If the clip already ended, it is snapped to its last frame, whether it still plays
+                // here or never played here (a late joiner).
+                Ani.Stop();
 
-                    Ani[AniName1].time = Ani[AniName1].clip.length;
-                    Ani.Play(AniName1);//播放最后结果
-
-                }
+                Ani[AniName1].time = Ani[AniName1].clip.length;
+                Ani.Play(AniName1);//播放最后结果
 
             }
         }

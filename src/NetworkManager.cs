@@ -716,12 +716,15 @@ public class NetworkManager : MonoBehaviourPunCallbacks
 
     private IEnumerator progress3(UnityAction<bool> onComplate3)
     {
-        UnityWebRequest req3 = UnityWebRequest.Get(Black_List_URL);
+        using UnityWebRequest req3 = UnityWebRequest.Get(Black_List_URL);
         yield return req3.SendWebRequest();
 
-        // On a failed request nothing is shown and play continues.
+        // On a failed request nothing is shown, the caller is told and play continues.
         if (req3.isHttpError || req3.isNetworkError)
+        {
+            onComplate3?.Invoke(false);
             yield break;
+        }
         Black_List = req3.downloadHandler.text;
         if (!string.IsNullOrEmpty(Black_List))
         {
@@ -740,6 +743,7 @@ public class NetworkManager : MonoBehaviourPunCallbacks
                 }
             }
         }
+        onComplate3?.Invoke(true);
         yield return null;
     }
 

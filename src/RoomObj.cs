@@ -75,8 +75,9 @@ public class RoomObj : MonoBehaviourPun, IPunObservable
     {
         // Anchors are moved out to their character's parent first, so they are not destroyed along
         // with this object.
-        foreach (Transform felt in transform)
+        for (int i = transform.childCount - 1; i >= 0; i--)
         {
+            Transform felt = transform.GetChild(i);
             if (felt.name == "Archor")
             {
                 felt.SetParent(felt.GetComponent<archor>().Mycharacter.transform.parent);
@@ -105,8 +106,9 @@ public class RoomObj : MonoBehaviourPun, IPunObservable
                 }
                 else if (personalobj)
                 {
-                    foreach (Transform felt in transform)
+                    for (int i = transform.childCount - 1; i >= 0; i--)
                     {
+                        Transform felt = transform.GetChild(i);
                         if (felt.name == "Archor")
                         {
                             felt.SetParent(felt.GetComponent<archor>().Mycharacter.transform.parent);

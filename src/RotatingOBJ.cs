@@ -32,6 +32,11 @@ public class RotatingOBJ : MonoBehaviourPunCallbacks
         // Resyncs every timelength seconds, and again 0.1 s after an app pause.
         InvokeRepeating("UpdateFire", 0.0f, timelength);
     }
+    public override void OnDisable()
+    {
+        // OnEnable starts the resync again, so none is stacked.
+        CancelInvoke("UpdateFire");
+    }
     private void Start()
     {
         UIManager.Instance.RotatingOBJ.Add(this);
@@ -44,8 +49,8 @@ public class RotatingOBJ : MonoBehaviourPunCallbacks
     float mystarttime = 0;
     void UpdateFire()
     {
-        object hashs;
-        PhotonNetwork.CurrentRoom.CustomProperties.TryGetValue("StartTime" + gameObject.name, out hashs);
+        object hashs = null;
+        PhotonNetwork.CurrentRoom?.CustomProperties.TryGetValue("StartTime" + gameObject.name, out hashs);
         if (hashs != null)
         {
 

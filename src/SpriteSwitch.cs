@@ -68,6 +68,9 @@ public class SpriteSwitch : MonoBehaviour
             // above or right only".
             if (index > sprites[id].sprites.Length) index = sprites[id].sprites.Length - 1;
             mySprite.sprite = sprites[id].sprites[index];
+            // A cap drops the middle pick and its decoration, so becoming a middle again re-picks.
+            if (indexTemp != -1) transform.GetChild(indexTemp).gameObject.SetActive(false);
+            indexTemp = -1;
         }
         
     }

@@ -470,8 +470,10 @@ public class UI_AttributePanel : MonoBehaviour
         attribute[index].text = textTemp[5000];
         attribute[index].gameObject.SetActive(true);
         attribute[index].transform.Find("Toggle").gameObject.SetActive(true);
-        // The index is copied into a local so each listener keeps its own row.
+        // The index is copied into a local so each listener keeps its own row; the listeners of an
+        // earlier showing go first, so they do not pile up.
         int indexTemp = index;
+        attribute[index].transform.Find("Toggle").GetComponent<Toggle>().onValueChanged.RemoveAllListeners();
         attribute[index].transform.Find("Toggle").GetComponent<Toggle>().onValueChanged.AddListener(delegate (bool isOn) {
             Toggle(isOn, indexTemp); });
         index++;
@@ -498,6 +500,7 @@ public class UI_AttributePanel : MonoBehaviour
         attribute[index].gameObject.SetActive(true);
         attribute[index].transform.Find("Toggle").gameObject.SetActive(true);
         int indexTempTwo = index;
+        attribute[index].transform.Find("Toggle").GetComponent<Toggle>().onValueChanged.RemoveAllListeners();
         attribute[index].transform.Find("Toggle").GetComponent<Toggle>().onValueChanged.AddListener(delegate (bool isOnTwo) {
             Toggle(isOnTwo, indexTempTwo,false);});
         index++;

@@ -21,12 +21,13 @@ public class UpdateVersionManager : MonoBehaviour
 
 	private IEnumerator progress(UnityAction<bool> onComplate)
 	{
-		UnityWebRequest req = UnityWebRequest.Get(this.VersionURL);
+		using UnityWebRequest req = UnityWebRequest.Get(this.VersionURL);
 		yield return req.SendWebRequest();
-		// On failure only the error is logged; no prompt or result text is shown.
+		// On failure only the error is logged and the caller told; no prompt or result text is shown.
 		if (req.isHttpError || req.isNetworkError)
 		{
 			Debug.LogError(req.error);
+			onComplate?.Invoke(false);
 			yield break;
 		}
 		// new Version throws if either the downloaded text or Application.version is not a dotted
@@ -52,6 +53,7 @@ public class UpdateVersionManager : MonoBehaviour
 			this.Versionresult.text = "当前版本已经是最新版本";
 		}
 		Debug.Log("版本检测完成!");
+		onComplate?.Invoke(true);
 		yield return null;
 	}
 
@@ -74,10 +76,11 @@ public class UpdateVersionManager : MonoBehaviour
 
 	private IEnumerator progress2(UnityAction<bool> onComplate2)
 	{
-		UnityWebRequest req = UnityWebRequest.Get(this.NewAPK_URL);
+		using UnityWebRequest req = UnityWebRequest.Get(this.NewAPK_URL);
 		yield return req.SendWebRequest();
 		if (req.isHttpError || req.isNetworkError)
 		{
+			onComplate2?.Invoke(false);
 			yield break;
 		}
 		this.APKURL = req.downloadHandler.text;
@@ -88,6 +91,7 @@ public class UpdateVersionManager : MonoBehaviour
 			Application.OpenURL(apkUri.AbsoluteUri);
 			Application.Quit();
 		}
+		onComplate2?.Invoke(true);
 		yield return null;
 	}
 

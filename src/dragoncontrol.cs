@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public class dragoncontrol : MonoBehaviour
@@ -31,7 +32,7 @@ public class dragoncontrol : MonoBehaviour
 			this.stop = true;
 			this.myani["Dragon_Watch"].time = 0f;
 			this.myani.Play("Dragon_Watch");
-			this.trigger = collision.gameObject;
+			this.trigger.Enqueue(collision.gameObject);
 			collision.gameObject.SetActive(false);
 			// The trigger stays hidden for 120 seconds so the dragon does not stop there again at
 			// once.
@@ -41,12 +42,12 @@ public class dragoncontrol : MonoBehaviour
 
 	private void Showgain()
 	{
-		this.trigger.gameObject.SetActive(true);
+		this.trigger.Dequeue().SetActive(true);
 	}
 
 	private bool stop = false;
 
 	private Animation myani;
 
-	private GameObject trigger;
+	private Queue<GameObject> trigger = new Queue<GameObject>();
 }

@@ -31,27 +31,26 @@ public class sdasdsa : MonoBehaviour
         {
             for (int x = 0; x < textureWidth; x++)
             {
-                // Pixels at the edges (x or y equal to 64) still come from the unshifted source.
-                if (x <= width && y <= height)
+                // Moves an offset up by one tile once the coordinate passes it by 64 or more, before
+                // the read. For example, y=128 raises count_Y from 64 to 128.
+                if (y - count_Y >= 64) count_Y += height;
+                if (x - count_X >= 64) count_X += width;
+                if (x < width && y < height)
                 {
                     colorArr[index] =  texs.sprite.texture.GetPixel(x, y); 
                 }
-                else if (x <= count_X && y - count_Y > 0)
+                else if (x < count_X && y - count_Y >= 0)
                 {
                     colorArr[index] = texs.sprite.texture.GetPixel(x, y - count_Y ); 
                 }
-                else if (x - count_X > 0 && y <= count_Y)
+                else if (x - count_X >= 0 && y < count_Y)
                 {
                     colorArr[index] = texs.sprite.texture.GetPixel(x - count_X, y ); 
                 }
-                else if (x - count_X > 0 && y - count_Y > 0)
+                else if (x - count_X >= 0 && y - count_Y >= 0)
                 {
                     colorArr[index] = texs.sprite.texture.GetPixel(x - count_X, y - count_Y ); 
                 }
-                // Moves the vertical offset up by one tile when y passes it by more than 64. For
-                // example, y=129 raises count_Y from 64 to 128.
-                if (y - count_Y > 64) count_Y += height;
-                if (x - count_X > 64) count_X += width;
                 index++;
             }
             // The horizontal offset restarts for every row.

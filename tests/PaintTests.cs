@@ -256,6 +256,15 @@ public class PaintTests : SceneTest
         Run("frames 10");
         Assert.Equal("100Wall-h0", Sprite(7, 7));
         Assert.Equal("100Wall-v3", Sprite(9, 7));
+        // A middle wall turned end (its right neighbour gone) is a middle again once that is back.
+        Paint(1, "00", (8, 7), (9, 7), (10, 7));
+        Run("click Delete");
+        Run(Tap(10, 7));
+        Run("frames 10");
+        Assert.Equal("100Wall-h1", Sprite(9, 7));
+        Paint(1, "00", (10, 7));
+        Run("frames 10");
+        Assert.Equal("100Wall-h2", Sprite(9, 7));
     }
 
     [Fact]

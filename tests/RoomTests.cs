@@ -140,18 +140,34 @@ public class RoomTests : SceneTest
         Run("touch Box(Clone) ReturnZone");
         Assert.Equal(home, box.position);
 
-        // A personal toy held by the player's hook: gone, its anchor kept, the hook let go.
-        Run("touch PropSpawner Me");
-        var toy = Obj("Toy(Clone)");
-        Run("frames 1");
+        // A personal toy held by two hooks: gone, both anchors kept, both hooks let go; replaced
+        // by a second touch of the spawner, both anchors kept too.
+        GameObject toy = null, anchor = null, bobAnchor = null;
+        void Spawn()
+        {
+            Run("touch PropSpawner Me");
+            toy = Obj("Toy(Clone)");
+            Run("frames 1");
+            anchor = Obj("Toy(Clone)/Archor");
+            bobAnchor = new GameObject("Archor");
+            bobAnchor.AddComponent<archor>().Mycharacter = Bob;
+            bobAnchor.transform.SetParent(toy.transform);
+        }
+        Spawn();
         Assert.Equal(6, toy.GetComponent<Rigidbody2D>().mass);
-        var anchor = Obj("Toy(Clone)/Archor");
-        Me.Mygouzi_Status = Gouzi_Status.Gouzi_GouzhuJuese;
+        Me.Mygouzi_Status = Bob.Mygouzi_Status = Gouzi_Status.Gouzi_GouzhuJuese;
         Run("touch Toy(Clone) ReturnZone");
         Assert.True(toy == null);
         Assert.Equal(Obj("MeChar").transform, anchor.transform.parent);
+        Assert.Equal(Obj("BobChar").transform, bobAnchor.transform.parent);
         Assert.Equal(Gouzi_Status.None, Me.Mygouzi_Status);
+        Assert.Equal(Gouzi_Status.None, Bob.Mygouzi_Status);
         Assert.False(Me.my_springjoint2d.enabled);
+        Spawn();
+        Run("touch PropSpawner Me", "frames 1");
+        Assert.True(toy == null);
+        Assert.Equal(Obj("BobChar").transform, bobAnchor.transform.parent);
+        Assert.Equal(Obj("MeChar").transform, anchor.transform.parent);
 
         Run("net join Carol", "net master Carol", "frames 2");
         Assert.Equal(3, Get<Rigidbody2D>("Box(Clone)").mass);
@@ -443,6 +459,9 @@ public class RoomTests : SceneTest
         Run("frames 2");
         Assert.False(Get<Animation>("Door").isPlaying);
         Assert.True(Get<Collider2D>("Door").enabled);
+        // Enabled with that old start while nothing plays here (a late joiner): set to the end.
+        Reenable("Door");
+        Assert.Equal("Door_Open at 2", Get<Animation>("Door").playing);
     }
 
     [Fact]

@@ -255,6 +255,7 @@ namespace UnityEngine
 
         // ---- invoke ----
         internal static void AddInvoke(MonoBehaviour mb, string name, float t, float rate) => invokes.Add((mb, name, time + t, rate));
+        internal static void CancelInvoke(MonoBehaviour mb, string name) => invokes.RemoveAll(i => i.mb == mb && i.name == name);
 
         static void RunInvokes()
         {

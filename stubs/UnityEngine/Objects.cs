@@ -200,6 +200,7 @@ namespace UnityEngine
         public void StopAllCoroutines() => Engine.StopCoroutines(this);
         public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
+        public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
         public static void print(object message) => Debug.Log(message);
     }
 
@@ -249,7 +250,12 @@ namespace UnityEngine
             return cur;
         }
 
-        public IEnumerator GetEnumerator() => new List<Transform>(children).GetEnumerator();
+        /// <summary>As in Unity, walks the children by index as they stand at each step: a child
+        /// moved out mid-loop shifts the next one into its place, which is then skipped.</summary>
+        public IEnumerator GetEnumerator()
+        {
+            for (int i = 0; i < children.Count; i++) yield return children[i];
+        }
 
         public Vector3 localPosition { get => _localPosition; set => _localPosition = value; }
         public Quaternion localRotation { get => _localRotation; set => _localRotation = value; }

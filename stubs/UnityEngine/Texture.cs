@@ -10,10 +10,18 @@ namespace UnityEngine
         ARGB32 = 5,
     }
 
+    public enum TextureWrapMode
+    {
+        Repeat = 0,
+        Clamp = 1,
+    }
+
     public class Texture : Object
     {
         public int width { get; protected set; }
         public int height { get; protected set; }
+        /// <summary>Repeat for a texture made in code; a sprite's imported texture is Clamp.</summary>
+        public TextureWrapMode wrapMode { get; set; }
     }
 
     /// <summary>Pixels row by row from the bottom row up, as Unity keeps them.</summary>
@@ -29,9 +37,10 @@ namespace UnityEngine
         }
         public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
 
-        /// <summary>Coordinates outside the texture repeat it (the default wrap mode).</summary>
+        /// <summary>Coordinates outside the texture repeat it, or take its edge under Clamp.</summary>
         public Color GetPixel(int x, int y)
         {
+            if (wrapMode == TextureWrapMode.Clamp) { x = Math.Clamp(x, 0, width - 1); y = Math.Clamp(y, 0, height - 1); }
             x %= width; y %= height;
             if (x < 0) x += width;
             if (y < 0) y += height;

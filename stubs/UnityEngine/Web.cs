@@ -22,7 +22,7 @@ namespace UnityEngine.Networking
         public override bool isDone => request.Wait();
     }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         static readonly TimeSpan Timeout = TimeSpan.FromSeconds(3);
         readonly string url;
@@ -35,6 +35,8 @@ namespace UnityEngine.Networking
 
         UnityWebRequest(string url) { this.url = url; }
         public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri);
+        /// <summary>Frees the native request in Unity; here the HTTP client is freed as the request ends.</summary>
+        public void Dispose() { }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {

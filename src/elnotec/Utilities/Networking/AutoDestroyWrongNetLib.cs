@@ -29,7 +29,7 @@ namespace elnotec.Utilities.Networking
 #elif PUN_PLUS || PUN_1_7_OR_NEWER || PUN_1 || PUN_7_0_0
                     if ((netLib & NetLib.PUN) == 0)
 #else
-            if ((netLib & NetLib.UNET) == 0)
+            if (netLib != NetLib.UNET)
 #endif
                 Destroy(gameObject);
         }
