@@ -116,7 +116,7 @@ public static class RoomScene
         var px = new Color[64 * 64];
         for (int i = 0; i < px.Length; i++) px[i] = new Color(i % 64 / 63f, i / 64 / 63f, 0.5f);
         tex.SetPixels(px);
-        var tiles = Obj("TileMaker", null, 0, 14).AddComponent<sdasdsa>();
+        var tiles = Obj("TileMaker", null, 0, 14).AddComponent<TiledSprite>();
         tiles.texs = Obj("TileSource", tiles.gameObject).AddComponent<SpriteRenderer>();
         tiles.texs.sprite = Sprite.Create(tex, new Rect(0, 0, 64, 64), Vector2.one * 0.5f);
         tiles.ssss = Obj("Tiled", tiles.gameObject, 3, 0).AddComponent<SpriteRenderer>();

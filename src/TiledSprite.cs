@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class sdasdsa : MonoBehaviour
+public class TiledSprite : MonoBehaviour
 {
     public SpriteRenderer texs;
     public SpriteRenderer ssss;
