@@ -22,8 +22,8 @@ public class TiledSprite : MonoBehaviour
     {
         int textureWidth = 192;
         int textureHeight = 192;
-        int count_X = 64;
-        int count_Y = 64;
+        int offset_X = width;
+        int offset_Y = height;
         Texture2D mergeTexture = new Texture2D(textureWidth, textureHeight, TextureFormat.ARGB32, true);
         Color[] colorArr = new Color[textureWidth * textureHeight];
         int index = 0;
@@ -32,29 +32,29 @@ public class TiledSprite : MonoBehaviour
             for (int x = 0; x < textureWidth; x++)
             {
                 // Moves an offset up by one tile once the coordinate passes it by 64 or more, before
-                // the read. For example, y=128 raises count_Y from 64 to 128.
-                if (y - count_Y >= 64) count_Y += height;
-                if (x - count_X >= 64) count_X += width;
+                // the read. For example, y=128 raises offset_Y from 64 to 128.
+                if (y - offset_Y >= height) offset_Y += height;
+                if (x - offset_X >= width) offset_X += width;
                 if (x < width && y < height)
                 {
                     colorArr[index] =  texs.sprite.texture.GetPixel(x, y); 
                 }
-                else if (x < count_X && y - count_Y >= 0)
+                else if (x < offset_X && y - offset_Y >= 0)
                 {
-                    colorArr[index] = texs.sprite.texture.GetPixel(x, y - count_Y ); 
+                    colorArr[index] = texs.sprite.texture.GetPixel(x, y - offset_Y ); 
                 }
-                else if (x - count_X >= 0 && y < count_Y)
+                else if (x - offset_X >= 0 && y < offset_Y)
                 {
-                    colorArr[index] = texs.sprite.texture.GetPixel(x - count_X, y ); 
+                    colorArr[index] = texs.sprite.texture.GetPixel(x - offset_X, y ); 
                 }
-                else if (x - count_X >= 0 && y - count_Y >= 0)
+                else if (x - offset_X >= 0 && y - offset_Y >= 0)
                 {
-                    colorArr[index] = texs.sprite.texture.GetPixel(x - count_X, y - count_Y ); 
+                    colorArr[index] = texs.sprite.texture.GetPixel(x - offset_X, y - offset_Y ); 
                 }
                 index++;
             }
             // The horizontal offset restarts for every row.
-            count_X = width;
+            offset_X = width;
         }
         mergeTexture.SetPixels(colorArr);
         mergeTexture.Apply();
