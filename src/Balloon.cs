@@ -45,8 +45,8 @@ public class Balloon : MonoBehaviourPun
         // every client.
         if (collision.collider.CompareTag("Player") && photonView.IsMine)
         {
-            var playerback = collision.collider.gameObject.GetComponent<PlayerController>();
-            foreach (Transform item in playerback.Stick_Parent.transform)
+            var player = collision.collider.gameObject.GetComponent<PlayerController>();
+            foreach (Transform item in player.Stick_Parent.transform)
             {
                 if (item.gameObject.activeSelf)//是活跃的
                 {

@@ -71,7 +71,7 @@ public class Daoluanzhe : MonoBehaviourPunCallbacks
                 // Counts Update calls, not seconds: 600 frames is ten seconds only at 60 fps.
                 if (count >= 60 * 10)
                 {
-                    bool isLeave = false;//计时完成之后判断是否捣乱者离开
+                    bool isFound = false;//计时完成之后判断是否捣乱者离开
                     count = 0;
                     for (int i = 0; i < UIManager.Instance.AllPlayers.Count; i++)
                     {
@@ -82,7 +82,7 @@ public class Daoluanzhe : MonoBehaviourPunCallbacks
                             {
                                 // Set once the holder is found; the title is then cleared only if
                                 // characterarrived is false.
-                                isLeave = true;
+                                isFound = true;
                                 if (playerController.characterarrived)
                                 {
                                     break;
@@ -95,7 +95,7 @@ public class Daoluanzhe : MonoBehaviourPunCallbacks
                             }
                         }
                     }
-                    if (!isLeave)
+                    if (!isFound)
                     {
                         photonView.RPC("ClearDaoluanzhe", RpcTarget.AllBuffered);
                     }

@@ -65,7 +65,7 @@ public class Drawing : MonoBehaviour
     #region GridAttribute
     public class GridAttribute
     {
-        public string kingID = "";
+        public string kindID = "";
         /// <summary>
         /// Fifteen slots; -1 means unset.
         /// </summary>
@@ -526,32 +526,32 @@ public class Drawing : MonoBehaviour
         {
             if (str != "")
             {
-                string[] temp2 = (str.Split('!'));
-                string[] temp = temp2[0].Split('|');
-                for (int i = 0; i < temp.Length; i++)
+                string[] sections = str.Split('!');
+                string[] tiles = sections[0].Split('|');
+                for (int i = 0; i < tiles.Length; i++)
                 {
-                    var x = int.Parse(temp[i].Substring(0,3));
-                    var y = int.Parse(temp[i].Substring(3,3));
+                    var x = int.Parse(tiles[i].Substring(0,3));
+                    var y = int.Parse(tiles[i].Substring(3,3));
                     // Each name read back is exactly 7 characters, so the names saved must match
                     // that length.
-                    _CreategGrid(index, x, y, temp[i].Substring(6, 7));
+                    _CreategGrid(index, x, y, tiles[i].Substring(6, 7));
                 }
-                if (temp2.Length>1)
+                if (sections.Length>1)
                 {
-                    string[] temp3 = temp2[1].Split('|');
-                    for (int i = 0; i < temp3.Length; i++)
+                    string[] entries = sections[1].Split('|');
+                    for (int i = 0; i < entries.Length; i++)
                     {
                         // Attribute entry: xxxyyy plus a 3-character kind, then '@', then values
                         // joined by '#'.
-                        string[] temp4 = temp3[i].Split('@');
-                        string[] temp5 = temp4[1].Split('#');
+                        string[] entry = entries[i].Split('@');
+                        string[] values = entry[1].Split('#');
                         GridAttribute g = new GridAttribute();
-                        g.kingID = temp4[0].Substring(6, 3);
-                        for(int j = 0; j < temp5.Length; j++)
+                        g.kindID = entry[0].Substring(6, 3);
+                        for(int j = 0; j < values.Length; j++)
                         {
-                            g.datas[j] = int.Parse(temp5[j]);
+                            g.datas[j] = int.Parse(values[j]);
                         }
-                        gridAttributes[index][temp4[0].Substring(0, 6)] = g;
+                        gridAttributes[index][entry[0].Substring(0, 6)] = g;
                     }
                 }
             }

@@ -91,7 +91,7 @@ public class InRoomChat : MonoBehaviourPun
         // messages grows for the whole session; only the display is trimmed.
         messages.Add("<color=#EEAD0E>"+senderName+":</color> "+ newLine);
 
-        List<string> messages2 = new List<string>(); //临时存储数据
+        List<string> shownMessages = new List<string>(); //临时存储数据
        
        
 
@@ -103,16 +103,16 @@ public class InRoomChat : MonoBehaviourPun
 
             for (int i = messages.Count-8; i < messages.Count; i++)
             {
-                messages2.Add(messages[i]);
+                shownMessages.Add(messages[i]);
             }
 
      
 
-            for (int i = 0; i < messages2.Count ; i++)
+            for (int i = 0; i < shownMessages.Count ; i++)
             {
 
                 
-                lblRoomMessage.GetComponent<Text>().text += messages2[i]+"\n";
+                lblRoomMessage.GetComponent<Text>().text += shownMessages[i]+"\n";
 
 
             }

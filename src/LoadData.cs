@@ -32,10 +32,10 @@ public static class LoadData
         File.WriteAllText(filepath, string.Empty);
 
         FileStream file = new FileStream(filepath, FileMode.OpenOrCreate, FileAccess.Write);
-        BinaryWriter br = new BinaryWriter(file);
-        br.Write(data);
-        br.Flush();
-        br.Close();
+        BinaryWriter bw = new BinaryWriter(file);
+        bw.Write(data);
+        bw.Flush();
+        bw.Close();
         file.Close();
         return true;
     }

@@ -249,9 +249,9 @@ public class NetworkManager : MonoBehaviourPunCallbacks
         // on them.
         totalids = sprites.Count;
 
-        Hashtable table6 = new Hashtable();
-        table6.Add("WeaponID", Weapon_ID);
-        PhotonNetwork.SetPlayerCustomProperties(table6);
+        Hashtable tableweapon = new Hashtable();
+        tableweapon.Add("WeaponID", Weapon_ID);
+        PhotonNetwork.SetPlayerCustomProperties(tableweapon);
         totalweaponids = weapons.Count;
 
 
@@ -708,24 +708,24 @@ public class NetworkManager : MonoBehaviourPunCallbacks
 
 
 
-    public void BlackList_Download(UnityAction<bool> onComplate3 = null)
+    public void BlackList_Download(UnityAction<bool> onComplate = null)
     {
-        StartCoroutine(progress3(onComplate3));
+        StartCoroutine(progress(onComplate));
     }
 
 
-    private IEnumerator progress3(UnityAction<bool> onComplate3)
+    private IEnumerator progress(UnityAction<bool> onComplate)
     {
-        using UnityWebRequest req3 = UnityWebRequest.Get(Black_List_URL);
-        yield return req3.SendWebRequest();
+        using UnityWebRequest req = UnityWebRequest.Get(Black_List_URL);
+        yield return req.SendWebRequest();
 
         // On a failed request nothing is shown, the caller is told and play continues.
-        if (req3.isHttpError || req3.isNetworkError)
+        if (req.isHttpError || req.isNetworkError)
         {
-            onComplate3?.Invoke(false);
+            onComplate?.Invoke(false);
             yield break;
         }
-        Black_List = req3.downloadHandler.text;
+        Black_List = req.downloadHandler.text;
         if (!string.IsNullOrEmpty(Black_List))
         {
 
@@ -743,7 +743,7 @@ public class NetworkManager : MonoBehaviourPunCallbacks
                 }
             }
         }
-        onComplate3?.Invoke(true);
+        onComplate?.Invoke(true);
         yield return null;
     }
 
@@ -768,51 +768,51 @@ public class NetworkManager : MonoBehaviourPunCallbacks
     /// </summary>
     public void HideJiaoya()
     {
-        Hashtable table7 = new Hashtable();
-        table7.Add("HideJiaoYa", "yes");
-        PhotonNetwork.SetPlayerCustomProperties(table7);
+        Hashtable table = new Hashtable();
+        table.Add("HideJiaoYa", "yes");
+        PhotonNetwork.SetPlayerCustomProperties(table);
         PlayerPrefs.SetString("HideJiaoYa", "yes");
     }
 
     public void ShowJiaoya()
     {
-        Hashtable table7 = new Hashtable();
-        table7.Add("HideJiaoYa", "no");
-        PhotonNetwork.SetPlayerCustomProperties(table7);
+        Hashtable table = new Hashtable();
+        table.Add("HideJiaoYa", "no");
+        PhotonNetwork.SetPlayerCustomProperties(table);
         PlayerPrefs.SetString("HideJiaoYa", "no");
 
     }
 
     public void lockskin()
     {
-        Hashtable table7 = new Hashtable();
-        table7.Add("LockSkin", "yes");
-        PhotonNetwork.SetPlayerCustomProperties(table7);
+        Hashtable table = new Hashtable();
+        table.Add("LockSkin", "yes");
+        PhotonNetwork.SetPlayerCustomProperties(table);
         PlayerPrefs.SetString("LockSkin", "yes");
 
 
     }
     public void unlockskin()
     {
-        Hashtable table7 = new Hashtable();
-        table7.Add("LockSkin", "no");
-        PhotonNetwork.SetPlayerCustomProperties(table7);
+        Hashtable table = new Hashtable();
+        table.Add("LockSkin", "no");
+        PhotonNetwork.SetPlayerCustomProperties(table);
         PlayerPrefs.SetString("LockSkin", "no");
     }
     public void lockchuizi()
     {
-        Hashtable table7 = new Hashtable();
-        table7.Add("LockChuizi", "yes");
-        PhotonNetwork.SetPlayerCustomProperties(table7);
+        Hashtable table = new Hashtable();
+        table.Add("LockChuizi", "yes");
+        PhotonNetwork.SetPlayerCustomProperties(table);
         PlayerPrefs.SetString("LockChuizi", "yes");
 
 
     }
     public void unlockchuizi()
     {
-        Hashtable table7 = new Hashtable();
-        table7.Add("LockChuizi", "no");
-        PhotonNetwork.SetPlayerCustomProperties(table7);
+        Hashtable table = new Hashtable();
+        table.Add("LockChuizi", "no");
+        PhotonNetwork.SetPlayerCustomProperties(table);
         PlayerPrefs.SetString("LockChuizi", "no");
     }
 

@@ -77,10 +77,10 @@ public class RoomObj : MonoBehaviourPun, IPunObservable
         // with this object.
         for (int i = transform.childCount - 1; i >= 0; i--)
         {
-            Transform felt = transform.GetChild(i);
-            if (felt.name == "Archor")
+            Transform child = transform.GetChild(i);
+            if (child.name == "Archor")
             {
-                felt.SetParent(felt.GetComponent<archor>().Mycharacter.transform.parent);
+                child.SetParent(child.GetComponent<archor>().Mycharacter.transform.parent);
             }
 
         }
@@ -108,12 +108,12 @@ public class RoomObj : MonoBehaviourPun, IPunObservable
                 {
                     for (int i = transform.childCount - 1; i >= 0; i--)
                     {
-                        Transform felt = transform.GetChild(i);
-                        if (felt.name == "Archor")
+                        Transform child = transform.GetChild(i);
+                        if (child.name == "Archor")
                         {
-                            felt.SetParent(felt.GetComponent<archor>().Mycharacter.transform.parent);
+                            child.SetParent(child.GetComponent<archor>().Mycharacter.transform.parent);
                             // Sent buffered so players who join later also get LostToy.
-                            felt.GetComponent<archor>().Mycharacter.photonView.RPC("LostToy", RpcTarget.AllBuffered);
+                            child.GetComponent<archor>().Mycharacter.photonView.RPC("LostToy", RpcTarget.AllBuffered);
                         }
                     }
                     PhotonNetwork.Destroy(gameObject);

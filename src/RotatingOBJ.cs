@@ -11,10 +11,10 @@ public class RotatingOBJ : MonoBehaviourPunCallbacks
 {
     Animation myani;
     public int timelength = 10;
-    IEnumerator UpdateFireLater()
+    IEnumerator UpdateRotationLater()
     {
         yield return new WaitForSeconds(0.1f);
-        UpdateFire();
+        UpdateRotation();
     }
 
     public override void OnEnable()
@@ -30,12 +30,12 @@ public class RotatingOBJ : MonoBehaviourPunCallbacks
         }
 
         // Resyncs every timelength seconds, and again 0.1 s after an app pause.
-        InvokeRepeating("UpdateFire", 0.0f, timelength);
+        InvokeRepeating("UpdateRotation", 0.0f, timelength);
     }
     public override void OnDisable()
     {
         // OnEnable starts the resync again, so none is stacked.
-        CancelInvoke("UpdateFire");
+        CancelInvoke("UpdateRotation");
     }
     private void Start()
     {
@@ -43,20 +43,20 @@ public class RotatingOBJ : MonoBehaviourPunCallbacks
     }
     private void OnApplicationPause(bool pause)
     {
-        StartCoroutine(UpdateFireLater());
+        StartCoroutine(UpdateRotationLater());
     }
 
     float mystarttime = 0;
-    void UpdateFire()
+    void UpdateRotation()
     {
-        object hashs = null;
-        PhotonNetwork.CurrentRoom?.CustomProperties.TryGetValue("StartTime" + gameObject.name, out hashs);
-        if (hashs != null)
+        object Result = null;
+        PhotonNetwork.CurrentRoom?.CustomProperties.TryGetValue("StartTime" + gameObject.name, out Result);
+        if (Result != null)
         {
 
             // Milliseconds since the start, wrapped to the clip length, then turned into seconds.
             // For example, 25300 ms elapsed on a 10 s clip gives 5.3.
-            mystarttime = ((PhotonNetwork.ServerTimestamp - (int)hashs) % (myani.clip.length * 1000)) / 1000;
+            mystarttime = ((PhotonNetwork.ServerTimestamp - (int)Result) % (myani.clip.length * 1000)) / 1000;
 
             myani[myani.clip.name].time = mystarttime;
             myani.Play();

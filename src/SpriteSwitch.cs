@@ -84,59 +84,58 @@ public class SpriteSwitch : MonoBehaviour
         
         bool isConnect = false;
         int _id = 0;    
-        // This local shadows the field, so the field is never written here.
-        int count = -1;
+        int index = -1;
         neighborHorizontalList.Clear();
         neighborVerticalList.Clear();
         // 上
-        RaycastHit2D hitUP = Physics2D.Raycast(transform.position + Vector3.up * 0.64f, Vector3.up, 0.2f, phyMask);
-        if (hitUP.collider != null)
+        RaycastHit2D hit = Physics2D.Raycast(transform.position + Vector3.up * 0.64f, Vector3.up, 0.2f, phyMask);
+        if (hit.collider != null)
         {
-            if (hitUP.transform.name == name)
+            if (hit.transform.name == name)
             {
                 _id = 1;
-                count = 99;
-                neighborVerticalList.Add(hitUP.transform.gameObject);
+                index = 99;
+                neighborVerticalList.Add(hit.transform.gameObject);
                 // Arms the neighbour's 0.1 s refresh window in Update.
-                if (!isCorrelation) { hitUP.transform.gameObject.GetComponent<SpriteSwitch>().time = 0.1f; }
+                if (!isCorrelation) { hit.transform.gameObject.GetComponent<SpriteSwitch>().time = 0.1f; }
                 isConnect = true;
             }
         }
         // 下
-        hitUP = Physics2D.Raycast(transform.position - Vector3.up * 0.64f, -Vector3.up, 0.2f, phyMask);
-        if (hitUP.collider != null)
+        hit = Physics2D.Raycast(transform.position - Vector3.up * 0.64f, -Vector3.up, 0.2f, phyMask);
+        if (hit.collider != null)
         {
-            if (hitUP.transform.name == name)
+            if (hit.transform.name == name)
             {
                 _id = 1;
-                count = 1;
-                neighborVerticalList.Add(hitUP.transform.gameObject);
-                if (!isCorrelation) { hitUP.transform.gameObject.GetComponent<SpriteSwitch>().time = 0.1f; }
+                index = 1;
+                neighborVerticalList.Add(hit.transform.gameObject);
+                if (!isCorrelation) { hit.transform.gameObject.GetComponent<SpriteSwitch>().time = 0.1f; }
                 isConnect = true;
             }
         }
         // 右 
-        hitUP = Physics2D.Raycast(transform.position + Vector3.right * 0.64f, Vector3.right, 0.2f, phyMask);
-        if (hitUP.collider != null)
+        hit = Physics2D.Raycast(transform.position + Vector3.right * 0.64f, Vector3.right, 0.2f, phyMask);
+        if (hit.collider != null)
         {
-            if (hitUP.transform.name == name)
+            if (hit.transform.name == name)
             {
                 _id = 0;
-                count = 99;
-                neighborHorizontalList.Add(hitUP.transform.gameObject);
-                if (!isCorrelation) hitUP.transform.gameObject.GetComponent<SpriteSwitch>().time = 0.1f;
+                index = 99;
+                neighborHorizontalList.Add(hit.transform.gameObject);
+                if (!isCorrelation) hit.transform.gameObject.GetComponent<SpriteSwitch>().time = 0.1f;
                 isConnect = true;
             }
         }
-        hitUP = Physics2D.Raycast(transform.position - Vector3.right * 0.64f, -Vector3.right, 0.2f, phyMask);
-        if (hitUP.collider != null)
+        hit = Physics2D.Raycast(transform.position - Vector3.right * 0.64f, -Vector3.right, 0.2f, phyMask);
+        if (hit.collider != null)
         {
-            if (hitUP.transform.name == name)
+            if (hit.transform.name == name)
             {
                 _id = 0; 
-                count = 1;
-                neighborHorizontalList.Add(hitUP.transform.gameObject);
-                if (!isCorrelation) hitUP.transform.gameObject.GetComponent<SpriteSwitch>().time = 0.1f;
+                index = 1;
+                neighborHorizontalList.Add(hit.transform.gameObject);
+                if (!isCorrelation) hit.transform.gameObject.GetComponent<SpriteSwitch>().time = 0.1f;
                 isConnect = true;
             }
         }
@@ -145,15 +144,15 @@ public class SpriteSwitch : MonoBehaviour
         // selects a random middle sprite.
         if (_id == 1)
         {
-            if (neighborVerticalList.Count == 0) count = 0;
-            if (neighborVerticalList.Count >= 2) count = -1;
+            if (neighborVerticalList.Count == 0) index = 0;
+            if (neighborVerticalList.Count >= 2) index = -1;
         }
         if (_id == 0)
         {
-            if (neighborHorizontalList.Count == 0) count = 0;
-            if (neighborHorizontalList.Count >= 2) count = -1;
+            if (neighborHorizontalList.Count == 0) index = 0;
+            if (neighborHorizontalList.Count >= 2) index = -1;
         }
-        _SpriteSwitch(_id, count);
+        _SpriteSwitch(_id, index);
 
         return isConnect;
     }

@@ -105,11 +105,11 @@ public class UI_AttributePanel : MonoBehaviour
     /// </summary>
     public void _Ratate(int num=-1)
     {
-        Transform _temp = Drawing.instance.levels[_layer][int.Parse(_x), int.Parse(_y)].transform;
+        Transform tran = Drawing.instance.levels[_layer][int.Parse(_x), int.Parse(_y)].transform;
         if (num == -1)
-            _temp.rotation = Quaternion.Euler(0, 0, _temp.localEulerAngles.z - 90);
+            tran.rotation = Quaternion.Euler(0, 0, tran.localEulerAngles.z - 90);
         else
-            _temp.rotation = Quaternion.Euler(0, 0, num);
+            tran.rotation = Quaternion.Euler(0, 0, num);
         PanelSave(_layer, _x, _y);
     }
     /// <summary>
@@ -117,9 +117,9 @@ public class UI_AttributePanel : MonoBehaviour
     /// </summary>
     public void _Scale(string str)
     {
-        int strTemp = int.Parse(str);
-        Transform _temp = Drawing.instance.levels[_layer][int.Parse(_x), int.Parse(_y)].transform;
-        if (strTemp == 0) strTemp = 1; _temp.localScale = Vector3.one * strTemp;
+        int num = int.Parse(str);
+        Transform tran = Drawing.instance.levels[_layer][int.Parse(_x), int.Parse(_y)].transform;
+        if (num == 0) num = 1; tran.localScale = Vector3.one * num;
         PanelSave(_layer, _x, _y);
     }
     //获得是否开启特定数量限制（目前有终点、起点数量限制）
@@ -152,18 +152,18 @@ public class UI_AttributePanel : MonoBehaviour
                 // widget: 0 field, 1 toggle, 2 rotate button, 3 scale field, 4 dropdown.
                 if (attribute[i].transform.GetChild(j).gameObject.activeSelf)
                 {
-                    GameObject _game = attribute[i].transform.GetChild(j).gameObject;
+                    GameObject widget = attribute[i].transform.GetChild(j).gameObject;
                     switch (j)
                     {
                         case 0:
                             // Field values are stored as non-negative ints. Text that is not an
                             // int throws here.
-                            Drawing.instance.gridAttributes[layer][x + y].datas[i] = Mathf.Abs(int.Parse(_game.GetComponent<InputField>().text));
-                            _gridData.datas[i] = Mathf.Abs(int.Parse(_game.GetComponent<InputField>().text));
+                            Drawing.instance.gridAttributes[layer][x + y].datas[i] = Mathf.Abs(int.Parse(widget.GetComponent<InputField>().text));
+                            _gridData.datas[i] = Mathf.Abs(int.Parse(widget.GetComponent<InputField>().text));
                             break;
                         case 1:
-                            Drawing.instance.gridAttributes[layer][x + y].datas[i] = _game.GetComponent<Toggle>().isOn ? 0 : 1;
-                            _gridData.datas[i] = _game.GetComponent<Toggle>().isOn ? 0 : 1;
+                            Drawing.instance.gridAttributes[layer][x + y].datas[i] = widget.GetComponent<Toggle>().isOn ? 0 : 1;
+                            _gridData.datas[i] = widget.GetComponent<Toggle>().isOn ? 0 : 1;
                             break;
                         case 2:
                             // Rotation is stored as the object's current z angle, truncated to
@@ -172,12 +172,12 @@ public class UI_AttributePanel : MonoBehaviour
                             _gridData.datas[i] = (int)Drawing.instance.levels[layer][int.Parse(x), int.Parse(y)].transform.localEulerAngles.z;
                             break;
                         case 3:
-                            Drawing.instance.gridAttributes[layer][x + y].datas[i] = Mathf.Abs(int.Parse(_game.GetComponent<InputField>().text));
-                            _gridData.datas[i] = Mathf.Abs(int.Parse(_game.GetComponent<InputField>().text));
+                            Drawing.instance.gridAttributes[layer][x + y].datas[i] = Mathf.Abs(int.Parse(widget.GetComponent<InputField>().text));
+                            _gridData.datas[i] = Mathf.Abs(int.Parse(widget.GetComponent<InputField>().text));
                             break;
                         case 4:
-                            Drawing.instance.gridAttributes[layer][x + y].datas[i] = _game.GetComponent<Dropdown>().value;
-                            _gridData.datas[i] = _game.GetComponent<Dropdown>().value;
+                            Drawing.instance.gridAttributes[layer][x + y].datas[i] = widget.GetComponent<Dropdown>().value;
+                            _gridData.datas[i] = widget.GetComponent<Dropdown>().value;
                             break;
                     }
                 // Stops at the first active widget of the row.
@@ -204,14 +204,14 @@ public class UI_AttributePanel : MonoBehaviour
             {
                 if (attribute[i].transform.GetChild(j).gameObject.activeSelf)
                 {
-                    GameObject _game = attribute[i].transform.GetChild(j).gameObject;
+                    GameObject widget = attribute[i].transform.GetChild(j).gameObject;
                     switch (j)
                     {
                         case 0:
-                            _game.GetComponent<InputField>().text = Drawing.instance.gridAttributes[layer][x + y].datas[i].ToString();
+                            widget.GetComponent<InputField>().text = Drawing.instance.gridAttributes[layer][x + y].datas[i].ToString();
                             break;
                         case 1:
-                            _game.GetComponent<Toggle>().isOn = Drawing.instance.gridAttributes[layer][x + y].datas[i] != 0 ? false : true; ;
+                            widget.GetComponent<Toggle>().isOn = Drawing.instance.gridAttributes[layer][x + y].datas[i] != 0 ? false : true; ;
                             break;
                         case 2:
                             // The rotate row has no stored UI value, so loading applies the saved
@@ -219,10 +219,10 @@ public class UI_AttributePanel : MonoBehaviour
                             Drawing.instance.levels[layer][int.Parse(x), int.Parse(y)].transform.eulerAngles = new Vector3(0, 0, Drawing.instance.gridAttributes[layer][x + y].datas[i] );
                             break;
                         case 3:
-                            _game.GetComponent<InputField>().text = Drawing.instance.gridAttributes[layer][x + y].datas[i].ToString();
+                            widget.GetComponent<InputField>().text = Drawing.instance.gridAttributes[layer][x + y].datas[i].ToString();
                             break;
                         case 4:
-                            _game.GetComponent<Dropdown>().value = Drawing.instance.gridAttributes[layer][x + y].datas[i];
+                            widget.GetComponent<Dropdown>().value = Drawing.instance.gridAttributes[layer][x + y].datas[i];
                             break;
 
                     }

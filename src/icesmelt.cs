@@ -27,8 +27,8 @@ public class icesmelt : MonoBehaviour
                     {
                         // Closer fire melts faster: at distance 1 the power is 2, at distance 2.5
                         // it is 0.5.
-                        var distance = Mathf.Max(0, 3 - Vector2.Distance(transform.position, hit.collider.transform.position));
-                        melt(distance);
+                        var power = Mathf.Max(0, 3 - Vector2.Distance(transform.position, hit.collider.transform.position));
+                        melt(power);
                     }
         }
     }

@@ -19,8 +19,8 @@ public class taptap : MonoBehaviour
         try
         {
             
-            AndroidJavaObject intent = packagemanger.Call<AndroidJavaObject>("getPackageInfo", "com.taptap", 0);
-            if (intent != null)
+            AndroidJavaObject packageinfo = packagemanger.Call<AndroidJavaObject>("getPackageInfo", "com.taptap", 0);
+            if (packageinfo != null)
             {
                 b = true;
             }
