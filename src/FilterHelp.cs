@@ -63,13 +63,12 @@ public class FilterHelp : MonoBehaviour
                     Debug.Log("包含敏感词汇:" + item + ",需要进行替换");
                     // Each character of the banned word becomes one random phrase, so a
                     // two-character word turns into two phrases.
-                    int length = item.ToCharArray().Length;//计算长度
+                    int length = item.Length;//计算长度
                     string ReplaceStr = "";
                     for (int i = 0; i < length; i++)
                     {
                         string[] MyReplace = new string[] { "(爱你哦)", "(么么哒)", "(嘿嘿嘿)", "(亲一个)", "(不吵了)", "(亲爱的)", "(我错了)" };
-                        string ss = MyReplace[Random.Range(0, MyReplace.Length)];
-                        ReplaceStr += ss;
+                        ReplaceStr += MyReplace[Random.Range(0, MyReplace.Length)];
                     }
                     //处理之后在这里传出去
                     inputtext = inputtext.Replace(item, ReplaceStr);

@@ -30,7 +30,7 @@ public class InterActiveObj : MonoBehaviour
                 // Collider stays off until the clip finishes, then Update turns it back on, so a
                 // retrigger cannot happen mid-clip.
                 MyColli.enabled = false;
-                UnityEngine.MonoBehaviour.print(gameObject.name+"的碰撞器已经关闭");
+                print(gameObject.name+"的碰撞器已经关闭");
                 collision.GetComponent<PlayerController>().ChangeRoomInfo(gameObject.name);
             }
         }
@@ -42,7 +42,7 @@ public class InterActiveObj : MonoBehaviour
         // One-shot objects resync from room properties when enabled, as a late joiner would need.
         if (OnceTrigger)
         {
-            UnityEngine.MonoBehaviour.print("OnEnable里进行更新状态");
+            print("OnEnable里进行更新状态");
             UpdateObj();
         }
     }
@@ -56,7 +56,7 @@ public class InterActiveObj : MonoBehaviour
                 if (MyColli.enabled == false)
                 {
                     MyColli.enabled = true;
-                    UnityEngine.MonoBehaviour.print(gameObject.name + "的碰撞器已经重新开启");
+                    print(gameObject.name + "的碰撞器已经重新开启");
                 }
             }
         }
@@ -89,7 +89,7 @@ public class InterActiveObj : MonoBehaviour
         Photon.Pun.PhotonNetwork.CurrentRoom?.CustomProperties.TryGetValue(gameObject.name, out Result);
         if (Result != null)//房间存在
         {
-            UnityEngine.MonoBehaviour.print(gameObject.name + "获取到了ROOM里的状态");
+            print(gameObject.name + "获取到了ROOM里的状态");
             // Milliseconds until the clip would have ended: now minus start minus clip length.
             // Negative means it is still playing.
             var delta = Photon.Pun.PhotonNetwork.ServerTimestamp -  (int)Result - Ani[AniName1].clip.length * 1000;
@@ -98,12 +98,12 @@ public class InterActiveObj : MonoBehaviour
             //这种经过计算可以知道当前动画播放状态，主要原理是用Ani更新Time
             if (delta < 0)
             {
-                UnityEngine.MonoBehaviour.print(gameObject.name + "获取到的结果是动画播放了，但是还没有播放完");
+                print(gameObject.name + "获取到的结果是动画播放了，但是还没有播放完");
                 // Example: a 2 s clip started 500 ms ago gives delta -1500, so playback jumps to 2
                 // - 1.5 = 0.5 s.
                 Ani[AniName1].time = Ani[AniName1].clip.length + delta / 1000;
                 //动画时间也添加计算后的时间
-                UnityEngine.MonoBehaviour.print("剩余动画时间" + Ani[AniName1].time);
+                print("剩余动画时间" + Ani[AniName1].time);
                 Ani.Play(AniName1);
 
                 MyColli.enabled = false;//不允许触发，等待播放完后再次开启
@@ -112,7 +112,7 @@ public class InterActiveObj : MonoBehaviour
             }
             else
             {
-                UnityEngine.MonoBehaviour.print(gameObject.name + "获取到的结果是动画已经播放完");
+                print(gameObject.name + "获取到的结果是动画已经播放完");
                 // If the clip already ended, it is snapped to its last frame, whether it still plays
                 // here or never played here (a late joiner).
                 Ani.Stop();

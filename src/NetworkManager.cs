@@ -93,8 +93,7 @@ public class NetworkManager : MonoBehaviourPunCallbacks
     }
     void Start()
     {
-        string ver = Application.version;
-        Version.text = new System.Version(ver).ToString();
+        Version.text = new System.Version(Application.version).ToString();
 
         for (int i = 0; i < Sprites_Parent.transform.childCount; i++)
         {
@@ -266,7 +265,7 @@ public class NetworkManager : MonoBehaviourPunCallbacks
 
 
         if (PlayerPrefs.HasKey("NotNoticeAnymoreGonggao") )
-            gonggao.gameObject.SetActive(false);
+            gonggao.SetActive(false);
     }
     public void Connect()
     {
@@ -608,15 +607,13 @@ public class NetworkManager : MonoBehaviourPunCallbacks
 
     private void loadcustomcharacterfromsaving()
     {
-        Texture2D t = load.loadtopaintformobile(SelectCumstomCharacterName);
-        customrawimage.texture = t;
+        customrawimage.texture = load.loadtopaintformobile(SelectCumstomCharacterName);
 
     }
 
     private void loadcustomchuizifromsaving()
     {
-        Texture2D t = load.loadtopaintformobile(SelectCumstomChuiziName);
-        customrawimage_Chuizi.texture = t;
+        customrawimage_Chuizi.texture = load.loadtopaintformobile(SelectCumstomChuiziName);
 
     }
 

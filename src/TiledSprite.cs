@@ -59,12 +59,11 @@ public class TiledSprite : MonoBehaviour
         mergeTexture.SetPixels(colorArr);
         mergeTexture.Apply();
         //创建一个新的Sprite
-        Sprite spriteNew = Sprite.Create(
+        return Sprite.Create(
             mergeTexture,
             new Rect(0, 0, mergeTexture.width, mergeTexture.height),
             Vector2.one * 0.5f
         );
-        return spriteNew;
     }
 
     

@@ -79,12 +79,12 @@ public class UI_AttributePanel : MonoBehaviour
         for (int i=0; i< attribute.Length; i++)
         {
             //5012
-            attribute[i].transform.Find("Rotate").gameObject.GetComponent<Button>().onClick.AddListener(delegate ()
+            attribute[i].transform.Find("Rotate").GetComponent<Button>().onClick.AddListener(delegate ()
             {
                 _Ratate();
             });
             //5013
-            attribute[i].transform.Find("Scale").gameObject.GetComponent<InputField>().onEndEdit.AddListener(_Scale);
+            attribute[i].transform.Find("Scale").GetComponent<InputField>().onEndEdit.AddListener(_Scale);
         }
         copyButton.onClick.AddListener(delegate() {
             Copy();
@@ -245,13 +245,13 @@ public class UI_AttributePanel : MonoBehaviour
         if (kindID == "-2")
         {
             _layer = -1;
-            Drawing.instance.selectedObj.gameObject.SetActive(false);
+            Drawing.instance.selectedObj.SetActive(false);
             attribute_PanelObj.SetActive(false);
             return;
         }
         if (kindID == "-1")
         {
-            Drawing.instance.selectedObj.gameObject.SetActive(false);
+            Drawing.instance.selectedObj.SetActive(false);
             PanelSave(_layer, _x, _y);
             attribute_PanelObj.SetActive(false);
             return;
@@ -294,7 +294,7 @@ public class UI_AttributePanel : MonoBehaviour
                 //反重力
                 attribute[index].text = textTemp[5008];
                 attribute[index].gameObject.SetActive(true);
-                attribute[index].gameObject.transform.Find("Toggle").gameObject.SetActive(true);
+                attribute[index].transform.Find("Toggle").gameObject.SetActive(true);
                 index++;
                 //重力值
                 attribute[index].text = textTemp[5009];

@@ -65,7 +65,6 @@ public class UI_CreateLevel : MonoBehaviour
                     createType[i].content).transform.GetChild(0).GetComponent<Button>());
                 createType[i].buttonList[j].image.sprite = createType[i].objList[j].GetComponent<SpriteRenderer>().sprite;
                 createType[i].buttonList[j].name = j.ToString("00");
-                string objName = createType[i].objList[j].name;
                 int index = j;
                 createType[i].buttonList[j].onClick.AddListener(() => { Select(layerId, index); });
                 createType[i].buttonOpenList.Add(createType[i].buttonList[j].transform.parent.GetChild(1).gameObject);
@@ -108,13 +107,13 @@ public class UI_CreateLevel : MonoBehaviour
         Drawing.instance.type = (Drawing.Type)index;
         if(Drawing.instance.type == Drawing.Type.Test)
         {
-            createParent.gameObject.SetActive(false);
+            createParent.SetActive(false);
             Drawing.instance.GameInitialize();
             background.SetActive(false);
         }
         else
         {
-            createParent.gameObject.SetActive(true);
+            createParent.SetActive(true);
             background.SetActive(true);
         }
     }
@@ -125,11 +124,11 @@ public class UI_CreateLevel : MonoBehaviour
 
         for(int i=0; i < function.buttonOpenList.Count; i++)
         {
-            function.buttonOpenList[i].gameObject.SetActive(false);
+            function.buttonOpenList[i].SetActive(false);
         }
 
         // Only one tool marker stays visible.
-        function.buttonOpenList[index].gameObject.SetActive(true);
+        function.buttonOpenList[index].SetActive(true);
     }
     
     private void CreateState(int id)
@@ -140,22 +139,22 @@ public class UI_CreateLevel : MonoBehaviour
         Select(id, 0, false);
         for(int i=0; i < createType.Length; i++)
         {
-            createType[i].typeButtonOpen.gameObject.SetActive(false);
+            createType[i].typeButtonOpen.SetActive(false);
             createType[i].parentObj.SetActive(false);
         }
 
         createType[id].parentObj.SetActive(true);
-        createType[id].typeButtonOpen.gameObject.SetActive(true);
+        createType[id].typeButtonOpen.SetActive(true);
     }
 
     private void CreateOpenShow(int id, int index)
     {
         for(int i=0; i < createType[id].buttonOpenList.Count; i++)
         {
-            createType[id].buttonOpenList[i].gameObject.SetActive(false);
+            createType[id].buttonOpenList[i].SetActive(false);
         }
 
-        createType[id].buttonOpenList[index].gameObject.SetActive(true);
+        createType[id].buttonOpenList[index].SetActive(true);
     }
 
     int showLastLayer = -1;

@@ -37,19 +37,12 @@ public class UpdateVersionManager : MonoBehaviour
 		// Any mismatch, older or newer online, shows the update prompt.
 		if (this.onlineVersion != this.curVersion)
 		{
-			Debug.LogFormat("当前版本不是最新版本({0}),请及时更新到最新版本({1})", new object[]
-			{
-				this.curVersion,
-				this.onlineVersion
-			});
+			Debug.LogFormat("当前版本不是最新版本({0}),请及时更新到最新版本({1})", this.curVersion, this.onlineVersion);
 			this.NewVersion_UI.SetActive(true);
 		}
 		else if (this.onlineVersion == this.curVersion)
 		{
-			Debug.LogFormat("当前版本已经是最新版本({0})", new object[]
-			{
-				this.onlineVersion
-			});
+			Debug.LogFormat("当前版本已经是最新版本({0})", this.onlineVersion);
 			this.Versionresult.text = "当前版本已经是最新版本";
 		}
 		Debug.Log("版本检测完成!");

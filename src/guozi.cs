@@ -10,7 +10,7 @@ public class guozi : MonoBehaviour
 		{
 			// Needs at least one child area; with none, GetChild(0) throws.
 			int index = UnityEngine.Random.Range(0, base.transform.childCount);
-			Vector2 vector = base.transform.GetChild(index).transform.position;
+			Vector2 vector = base.transform.GetChild(index).position;
 			// Offsets stay within 40% of the child's scale around its position, e.g. scale x 10
 			// gives x within ±4.
 			Vector2 position = new Vector2(vector.x + UnityEngine.Random.Range(base.transform.GetChild(index).localScale.x * -0.4f, base.transform.GetChild(index).localScale.x * 0.4f), vector.y + UnityEngine.Random.Range(base.transform.GetChild(index).localScale.y * -0.4f, base.transform.GetChild(index).localScale.y * 0.4f));
@@ -26,9 +26,9 @@ public class guozi : MonoBehaviour
 			}
 		}
 		// Areas are hidden after the first batch; inactive children still count for later spawns.
-		foreach (object obj in base.transform)
+		foreach (Transform obj in base.transform)
 		{
-			((Transform)obj).gameObject.SetActive(false);
+			obj.gameObject.SetActive(false);
 		}
 	}
 
@@ -47,7 +47,7 @@ public class guozi : MonoBehaviour
 			for (int i = 0; i < this.Amount; i++)
 			{
 				int index = UnityEngine.Random.Range(0, base.transform.childCount);
-				Vector2 vector = base.transform.GetChild(index).transform.position;
+				Vector2 vector = base.transform.GetChild(index).position;
 				Vector2 position = new Vector2(vector.x + UnityEngine.Random.Range(base.transform.GetChild(index).localScale.x * -0.4f, base.transform.GetChild(index).localScale.x * 0.4f), vector.y + UnityEngine.Random.Range(base.transform.GetChild(index).localScale.y * -0.4f, base.transform.GetChild(index).localScale.y * 0.4f));
 				int num = UnityEngine.Random.Range(1, 9);
 				if (num > 4)
