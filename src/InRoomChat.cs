@@ -59,7 +59,7 @@ public class InRoomChat : MonoBehaviourPun
                 lblRoomMessage.GetComponent<Text>().text = "";
                 // Sent to All, including the sender, so the local copy is added through the same
                 // Chat path as everyone else's.
-                this.photonView.RPC("Chat", RpcTarget.All, this.inputLine);
+                this.photonView.RPC(ChatRPC, RpcTarget.All, this.inputLine);
                 this.inputLine = "";
                 this.inputMessage.text = "";
                 this.inputMessage.ActivateInputField();

@@ -81,10 +81,10 @@ public class UI_CreateLevel : MonoBehaviour
             function.buttonOpenList.Add(function.buttonList[i].transform.GetChild(1).gameObject);
         }
 
-        // Select here also switches the tool to 0, so the tool call after it decides the starting
-        // tool. Every objList must be non-empty, because piece 0 is always selected.
+        // Select here also switches the tool to Create, so the tool call after it decides the
+        // starting tool. Every objList must be non-empty, because piece 0 is always selected.
         Select(0, 0);
-        FunctionState(2);
+        FunctionState((int)Drawing.Type.View);
         CreateState(0);
     }
 
@@ -95,7 +95,7 @@ public class UI_CreateLevel : MonoBehaviour
     {
         Drawing.instance.nameID = createType[layer].objList[index].name;
         CreateOpenShow(layer, index);
-        if (isFunction) FunctionState(0);
+        if (isFunction) FunctionState((int)Drawing.Type.Create);
     }
 
     private void FunctionState(int index)
